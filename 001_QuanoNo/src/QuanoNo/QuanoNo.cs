@@ -14,7 +14,7 @@ namespace QuanoNo
         [DllImport("coredll.dll", CharSet = CharSet.Auto, SetLastError = true)]
         private static extern int RegisterWindowMessage(string lpString);
         //This delegate is the WndProc that is used for subclassing
-        private delegate System.IntPtr WndProcDelegate(System.IntPtr hWnd, uint msg,
+        private delegate System.IntPtr WndProcDelegate(System.IntPtr hWnd, int msg,
             System.IntPtr wParam, System.IntPtr lParam);
         [DllImport("coredll.dll")]
         private static extern System.IntPtr GetWindowLong(System.IntPtr hWnd, int nIndex);
@@ -206,6 +206,17 @@ namespace QuanoNo
         }
 
         /// <summary>
+        /// Saves both fingers of a zooming message in the order found by FingerFix
+        /// </summary>
+        /// <param name="lParam">Packed point of one finger</param>
+        /// <param name="wParam">Packed point of the other finger</param>
+        private void SetFingers(System.IntPtr lParam, System.IntPtr wParam)
+        {
+            Fingers[FingerFixID[0]].Position = new Point(HiWord((long)lParam) - frmMulti.Left - PositionFix.X, LoWord((long)lParam) - frmMulti.Top - PositionFix.Y);
+            Fingers[FingerFixID[1]].Position = new Point(HiWord((long)wParam) - frmMulti.Left - PositionFix.X, LoWord((long)wParam) - frmMulti.Top - PositionFix.Y);
+        }
+
+        /// <summary>
         /// Returns the File Version of this DLL
         /// </summary>
         private string GetVersion()
@@ -252,6 +263,21 @@ namespace QuanoNo
             // messages that arrive. A failed registration returns 0.
             ZoomEnd = RegisterWindowMessage("HTC_Zoom_End");
             Zooming = RegisterWindowMessage("HTC_Zooming");
+        }
+
+        /// <summary>
+        /// Puts our WndProc in front of the form's own, so the zoom messages become mouse events.
+        /// </summary>
+        /// <param name="form">The form that receives the messages</param>
+        /// <param name="x">X taken off every finger position</param>
+        /// <param name="y">Y taken off every finger position</param>
+        public void CatchWndProc(Form form, int x, int y)
+        {
+            frmMulti = form;
+            PositionFix = new Point(x, y);
+            newWndProc = new WndProcDelegate(WndProc);
+            oldWndProc = GetWindowLong(form.Handle, GWL_WNDPROC);
+            SetWindowLong(form.Handle, GWL_WNDPROC, Marshal.GetFunctionPointerForDelegate(newWndProc));
         }
 
     }
