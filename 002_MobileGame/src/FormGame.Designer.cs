@@ -136,6 +136,9 @@ namespace MobileGame
             _myMultiTouch = new QuanoNo.QuanoNo();
             _upForm = new RefreshFormDelegate(RefreshForm);
 
+            // Invoke needs the window's handle: create it now, as the phone does, not on the first show
+            CreateHandle();
+
             _threadResfresh = new Thread(new ThreadStart(ThreadRefresh));
             _threadResfresh.Start();
 

@@ -1,0 +1,17 @@
+using System;
+using System.Windows.Forms;
+
+namespace MobileGame
+{
+    static class Program
+    {
+        /// <summary>
+        /// The game's start.
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            Application.Run(new FormGame());
+        }
+    }
+}
