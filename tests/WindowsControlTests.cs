@@ -109,12 +109,18 @@ namespace Tests
                 Assert.Equal(Color.DarkGray, button.ForeColor);
                 int iMouseUps = 0;
                 button.MouseUp += delegate { iMouseUps++; };
-                Phone.Call(button, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
-                Phone.Call(button, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
+                Phone.Message(button, WM_LBUTTONDOWN, 10, 10);
+                Phone.Message(button, WM_LBUTTONUP, 10, 10);
+                Phone.Call(button, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+                Phone.Call(button, "OnKeyUp", new KeyEventArgs(Keys.Enter));
                 Assert.False(button.Capture);
                 Assert.Equal(0, iMouseUps);
+                Assert.Equal(3, iClicks);
                 button.Enabled = true;
                 Assert.Equal(foreColor, button.ForeColor);
+                Phone.Message(button, WM_LBUTTONDOWN, 10, 10);
+                Phone.Message(button, WM_LBUTTONUP, 10, 10);
+                Assert.Equal(4, iClicks);
             }
         }
 

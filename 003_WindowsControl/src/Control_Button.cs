@@ -355,6 +355,15 @@ namespace WindowsControl
 
         #endregion
 
+        #region OnClick
+        protected override void OnClick(EventArgs e)
+        {
+            // The toolkit raises Click on mouse-up, and OnKeyUp calls it, whatever _Enabled says.
+            if (this._Enabled)
+                base.OnClick(e);
+        }
+        #endregion
+
         #region OnKeyDown
         protected override void OnKeyDown(KeyEventArgs e)
         {
