@@ -35,11 +35,12 @@ namespace QuanoNoExample
             IntPtr lParam = args.Length > 3 ? Pack(args[0], args[1]) : IntPtr.Zero;
             IntPtr wParam = args.Length > 3 ? Pack(args[2], args[3]) : IntPtr.Zero;
             SendMessage(form.Handle, RegisterWindowMessage("HTC_Zoom_Begin"), wParam, lParam);
+            int iZooming = RegisterWindowMessage("HTC_Zooming");
             for (int i = 0; i + 3 < args.Length; i += 4)
             {
                 lParam = Pack(args[i], args[i + 1]);
                 wParam = Pack(args[i + 2], args[i + 3]);
-                SendMessage(form.Handle, RegisterWindowMessage("HTC_Zooming"), wParam, lParam);
+                SendMessage(form.Handle, iZooming, wParam, lParam);
             }
             SendMessage(form.Handle, RegisterWindowMessage("HTC_Zoom_End"), wParam, lParam);
             form.Close();
