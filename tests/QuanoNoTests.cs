@@ -38,7 +38,7 @@ namespace Tests
                 Phone.SendMessage(form.Handle, Phone.RegisterWindowMessage("Other"), IntPtr.Zero, IntPtr.Zero);
 
                 Assert.Equal(new string[] {
-                    "Down Middle 0,0", "Down Right 0,0",
+                    "Down Middle 300,600", "Down Right 100,200",
                     "Move Middle 300,600", "Move Right 100,200",
                     "Move Middle 320,590", "Move Right 120,220",
                     "Up Middle 320,590", "Up Right 120,220" }, events);
@@ -62,6 +62,7 @@ namespace Tests
         [InlineData(10, 10, 0)]   // nearer finger 0: kept
         [InlineData(90, 90, 1)]   // nearer finger 1: swapped
         [InlineData(50, 50, 1)]   // a tie swaps
+        [InlineData(65526, 200, 1)]   // a negative X, unpacked as 65526: no overflow
         public void FingerFixKeepsTheFingersInOrderByNearness(int x, int y, int iFirst)
         {
             QuanoNo.QuanoNo multiTouch = new QuanoNo.QuanoNo();

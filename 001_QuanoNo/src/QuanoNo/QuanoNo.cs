@@ -106,16 +106,15 @@ namespace QuanoNo
         //===============================================================================
 
         /// <summary>
-        /// Extracts the low word of the data input (using rounding)
+        /// Extracts the low word of the data input
         /// </summary>
         /// <param name="l">The long from which the low word is to be retrieved</param> 
         private int LoWord(long l)
         {
-            // Divides by 65536 and rounds, so the result comes from the upper 16 bits. For
-            // example, 13107300 (200*65536+100) gives 200. A lower half above 0x8000 rounds the
-            // result up by one. The mask keeps the value between 0 and 65535, so the checked cast
+            // Shifts the upper 16 bits down, so 13107300 (200*65536+100) gives 200 whatever the
+            // lower half holds. The mask keeps the value between 0 and 65535, so the checked cast
             // cannot throw.
-            return checked((int)((long)Math.Round(l / 65536d) & 0xFFFF));
+            return checked((int)((l >> 16) & 0xFFFF));
         }
 
         /// <summary>
@@ -153,8 +152,9 @@ namespace QuanoNo
             else if (msg == ZoomBegin)
             {
                 FingerFix(HiWord((long)lParam) - frmMulti.Left - PositionFix.X, LoWord((long)lParam) - frmMulti.Top - PositionFix.Y);
-                // Begin and End do not call SetFingers, so they report the finger positions
-                // already stored.
+                // Begin carries both fingers, so it reports where they touch now. End reports the
+                // positions the last zooming message stored.
+                SetFingers(lParam, wParam);
                 if (MouseDownEvent != null) { MouseDownEvent(new object(), new MouseEventArgs(System.Windows.Forms.MouseButtons.Middle, 1, Fingers[0].Position.X, Fingers[0].Position.Y, 0)); }
                 if (MouseDownEvent != null) { MouseDownEvent(new object(), new MouseEventArgs(System.Windows.Forms.MouseButtons.Right, 1, Fingers[1].Position.X, Fingers[1].Position.Y, 0)); }
             }
@@ -198,11 +198,11 @@ namespace QuanoNo
         /// </summary>
         /// <param name="pOld">The first point.</param>
         /// <param name="pNew">The second point.</param>
-        private int GetDistanceSquared(Point pOld, Point pNew)
+        private long GetDistanceSquared(Point pOld, Point pNew)
         {
-            // Offsets of 3 and 4 give 25. The checked cast throws OverflowException once the sum
-            // passes int.MaxValue; an X difference of 50000 alone gives 2,500,000,000.
-            return checked((int)Math.Round((Math.Pow(pOld.X - pNew.X, 2) + Math.Pow(pOld.Y - pNew.Y, 2))));
+            // Offsets of 3 and 4 give 25. A long holds the sum of any two squared int offsets of
+            // unpacked words, such as an X difference of 65535 for a negative X.
+            return checked((long)Math.Round((Math.Pow(pOld.X - pNew.X, 2) + Math.Pow(pOld.Y - pNew.Y, 2))));
         }
 
         /// <summary>
