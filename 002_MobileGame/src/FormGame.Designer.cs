@@ -55,6 +55,8 @@ namespace MobileGame
         Thread _threadColision;
         Thread _threadPalletSpeed;
         bool _bExecuteThread = true;
+        // A hit and the slowdown both set the puck's speed and course, each on its own thread
+        readonly object _objLockPalet = new object();
 
         #endregion
 
@@ -235,7 +237,7 @@ namespace MobileGame
             {
                 while (_bExecuteThread)
                 {
-                    DetectColisionPlayer();
+                    lock (_objLockPalet) { DetectColisionPlayer(); }
                     Thread.Sleep(5);
                 }
             }
@@ -250,12 +252,15 @@ namespace MobileGame
             {
                 while (_bExecuteThread)
                 {
-                    if (_dbPalletSpeed > 0)
-                    { _dbPalletSpeed -= 0.1; }
-                   
-                    if(_dbPalletSpeed <= 0)
+                    lock (_objLockPalet)
                     {
-                        _vectorPalet = new VecteurDirecteur(0, 0);
+                        if (_dbPalletSpeed > 0)
+                        { _dbPalletSpeed -= 0.1; }
+
+                        if (_dbPalletSpeed <= 0)
+                        {
+                            _vectorPalet = new VecteurDirecteur(0, 0);
+                        }
                     }
 
                     Thread.Sleep(Palet.GetInstance().Time);
@@ -281,14 +286,15 @@ namespace MobileGame
         }
         private void DetectColisionPlayer()
         { 
-            int iDistanceMinimal = Convert.ToInt32(_bmpPlayer1.Width / 2) + Convert.ToInt32(_bmpPalet.Width / 2);
+            // The half sizes kept at start: the paint draws the bitmaps meanwhile, on its own thread
+            int iDistanceMinimal = _iDemiWidthPlayer + _iDemiWidthPalet;
             double dbDistanceJoueur1;
             double dbDistanceJoueur2;
 
-            if (_iXPalet + Convert.ToInt32(_bmpPalet.Width / 2) != _pointMiddlePalet.X)
-            { _pointMiddlePalet.X = _iXPalet + Convert.ToInt32(_bmpPalet.Width / 2); }
-            if (_iYPalet + Convert.ToInt32(_bmpPalet.Height / 2) != _pointMiddlePalet.Y)
-            { _pointMiddlePalet.Y = _iYPalet + Convert.ToInt32(_bmpPalet.Height / 2); }
+            if (_iXPalet + _iDemiWidthPalet != _pointMiddlePalet.X)
+            { _pointMiddlePalet.X = _iXPalet + _iDemiWidthPalet; }
+            if (_iYPalet + _iDemiHeightPalet != _pointMiddlePalet.Y)
+            { _pointMiddlePalet.Y = _iYPalet + _iDemiHeightPalet; }
 
             dbDistanceJoueur1 = DistanceBetweenToPoint(_pointMiddleJoueur1, _pointMiddlePalet);
             dbDistanceJoueur2 = DistanceBetweenToPoint(_pointMiddleJoueur2, _pointMiddlePalet);
@@ -618,8 +624,8 @@ namespace MobileGame
             else
             { _iXPalet += Convert.ToInt32((_vectorPalet.X / 2) * _dbPalletSpeed); }
 
-            if(_vectorPalet.X != 0 && _vectorPalet.Y != 0)
-            { _pointMiddlePalet = new Point(_iXPalet, _iYPalet); }
+            if(_vectorPalet.X != 0 || _vectorPalet.Y != 0)
+            { _pointMiddlePalet = new Point(_iXPalet + _iDemiWidthPalet, _iYPalet + _iDemiHeightPalet); }
 
             if (_iXPalet <= 0)
             {
@@ -678,9 +684,10 @@ namespace MobileGame
                      _bGoal = true;
                      _byteButeur = 2;
 
-                    // Reset
+                    // Reset, the puck stopped until the click
                     _iXPalet = 0;
                     _iYPalet = 0;
+                    _vectorPalet = new VecteurDirecteur(0, 0);
                 }
             }
             else if (_iYPalet + _bmpPalet.Height >= 800)
@@ -691,9 +698,10 @@ namespace MobileGame
                     _bGoal = true;
                     _byteButeur = 1;
 
-                    // Reset
+                    // Reset, the puck stopped until the click
                     _iXPalet = 0;
                     _iYPalet = 0;
+                    _vectorPalet = new VecteurDirecteur(0, 0);
 
                 }
             }
@@ -969,6 +977,9 @@ namespace MobileGame
             bmpBack.Dispose();
             x.Dispose();
             gra.Dispose();
+            fntScore.Dispose();
+            bScore.Dispose();
+            imgAtr.Dispose();
         }
         protected override void OnPaintBackground(PaintEventArgs paintg) { }
 
