@@ -6,6 +6,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
+using Microsoft.Win32;
 using Microsoft.WindowsMobile.Status;
 using WindowsControl;
 using Xunit;
@@ -122,6 +123,7 @@ namespace Tests
                 Phone.Message(button, WM_LBUTTONUP, 10, 10);
                 Assert.Equal(4, iClicks);
             }
+            Assert.Equal(new Size(80, 20), new Control_Button().Size);
         }
 
         [Fact]
@@ -140,18 +142,24 @@ namespace Tests
                 Assert.True(Phone.Near(Color.Red, Phone.ScreenPixel(image, 20, 20), 8));
                 Assert.True(Phone.Near(Color.Blue, Phone.ScreenPixel(image, 5, 5), 8));
             }
+            Draw(new Control_Image());   // no picture yet: nothing to draw
         }
 
         [Theory]
-        [InlineData(20)]   // smaller than the size: scaled up
-        [InlineData(80)]   // larger: scaled down
-        public void ResizePictureScalesIntoTheGivenSize(int iSize)
+        [InlineData(20, 20, 40, 40)]   // smaller than the size: scaled up
+        [InlineData(80, 80, 40, 40)]   // larger: scaled down
+        [InlineData(30, 15, 40, 20)]   // smaller, not square: its proportions kept
+        [InlineData(80, 20, 40, 10)]   // larger in one dimension only
+        public void ResizePictureScalesIntoTheGivenSize(int iWidth, int iHeight, int iRight, int iBottom)
         {
-            Bitmap bmp = (Bitmap)Control_Image.ResizePicture(Picture(Color.Red, iSize), new Size(40, 40));
+            Bitmap bmp = new Bitmap(iWidth, iHeight);
+            using (Graphics gr = Graphics.FromImage(bmp))
+                gr.Clear(Color.Red);
+            bmp = (Bitmap)Control_Image.ResizePicture(bmp, new Size(40, 40));
 
             Assert.Equal(new Size(40, 40), bmp.Size);
             Rectangle red = Find(bmp, Color.Red);   // less the edge that scaling blends
-            Assert.True(red.Left <= 1 && red.Top <= 1 && red.Right >= 39 && red.Bottom >= 39, red.ToString());
+            Assert.True(red.Left <= 1 && red.Top <= 1 && Math.Abs(red.Right - iRight) <= 1 && Math.Abs(red.Bottom - iBottom) <= 1, red.ToString());
         }
 
         [Fact]
@@ -178,6 +186,12 @@ namespace Tests
                 Assert.Equal(new Rectangle(0, 0, 200, 80), panel.Bounds);
                 text = Find(Draw(panel), Color.Red);
                 Assert.True(Math.Abs(text.Left + text.Right - 200) <= 4 && Math.Abs(text.Top + text.Bottom - 80) <= 4, text.ToString());
+
+                panel.TitleLabel = null;   // back to the added labels
+                text = Find(Draw(panel), Color.Red);
+                Assert.True(text.Left >= 10 && text.Right <= 70 && text.Top >= 10 && text.Bottom <= 30, text.ToString());
+                panel.Size = new Size(200, 150);   // grown after a paint: the frame at the new bottom
+                Assert.True(Draw(panel).GetPixel(100, 149).R < 30);
             }
         }
 
@@ -203,6 +217,10 @@ namespace Tests
             {
                 Control_PanelInformationFold first = list.ListPanel[0], second = list.ListPanel[1];
                 Assert.Equal(new Point(0, 140), second._panelLite.Location);
+                Assert.True(Draw(first._panelInfos).GetPixel(100, 99).R < 30);   // the frame at the details' bottom
+                first.Size = new Size(240, 140);   // the fold control paints both areas, at its own size
+                Draw(first);
+                Assert.Equal(new Size(240, 140), first.Size);
 
                 ClickHeader(first);
                 Assert.False(first.DeployedInfos);
@@ -215,6 +233,13 @@ namespace Tests
                 Assert.Equal(100, first._panelInfos.Height);
                 Assert.Equal(new Point(0, 140), second._panelLite.Location);
             }
+
+            // Alone, with no maximum set, None folds the height shown in one step
+            Control_PanelInformationFold alone = new Control_PanelInformationFold();
+            alone.SizePanelInfos = new Size(240, 100);
+            alone.FoldEffect = Control_PanelInformationFold.FoldSpeedEffect.None;
+            Assert.True(System.Threading.Tasks.Task.Run(() => alone._panelLite_Click(null, EventArgs.Empty)).Wait(3000));
+            Assert.Equal(0, alone.SizePanelInfos.Height);
         }
 
         [Theory]
@@ -314,15 +339,20 @@ namespace Tests
             Control_StatusBar bar = StatusBar(60, BatteryLevel.Low);
             using (Form form = Hold(bar))
             {
+                // Each picture keeps its proportions at the left of its place, less its blended
+                // edges; the battery's place ends 5 pixels from the right edge
                 Bitmap bmp = Draw(bar);
-                Assert.True(Phone.Near(Color.FromArgb(0xc0, 0xa0, 0x20), bmp.GetPixel(10, 12), 8));   // Reseau.Medium
-                Assert.True(Phone.Near(Color.FromArgb(0x60, 0x20, 0x90), bmp.GetPixel(445, 12), 8));  // Batterie.30Pourcent
+                Assert.Equal(new Rectangle(4, 4, 33, 21), Find(bmp, Color.FromArgb(0xc0, 0xa0, 0x20)));   // Reseau.Medium
+                Assert.Equal(new Rectangle(332, 5, 25, 16), Find(bmp, Color.FromArgb(0x60, 0x20, 0x90)));  // Batterie.30Pourcent
 
                 SystemState.PhoneSignalStrength = 100;
                 SystemState.PowerBatteryStrength = BatteryLevel.VeryHigh;
                 bmp = Draw(bar);
                 Assert.True(Phone.Near(Color.FromArgb(0x20, 0x90, 0x20), bmp.GetPixel(10, 12), 8));
-                Assert.True(Phone.Near(Color.FromArgb(0x20, 0x80, 0xc0), bmp.GetPixel(445, 12), 8));
+                Assert.True(Phone.Near(Color.FromArgb(0x20, 0x80, 0xc0), bmp.GetPixel(340, 12), 8));
+
+                SystemState.PhoneSignalStrength = 50;   // rounded up to 60
+                Assert.True(Phone.Near(Color.FromArgb(0xc0, 0xa0, 0x20), Draw(bar).GetPixel(10, 12), 8));
             }
         }
 
@@ -353,8 +383,13 @@ namespace Tests
         public void ScreenSaverSwitchesTheDisplayOffAfterTheIdleTicks()
         {
             Device.VideoPowerState = VideoPowerState.VideoPowerOn;
+            // The saver reads its timeout by name, whatever else the key holds
+            using (RegistryKey rk = Registry.LocalMachine.OpenSubKey(@"System\CurrentControlSet\Control\Power\Timeouts", true))
+                foreach (string strName in rk.GetValueNames())
+                    if (strName != "BattUserIdle")
+                        rk.DeleteValue(strName);
             Control_ScreenSaver saver = new Control_ScreenSaver();
-            // The fourth of the phone's timeouts, in seconds, times 5 ticks of 100 ms
+            // The battery's user idle timeout, in seconds, times 5 ticks of 100 ms
             Assert.Equal(30, saver.Veille);
             Stopwatch watch = Stopwatch.StartNew();
             saver.StartDetection();
@@ -371,6 +406,8 @@ namespace Tests
         {
             Device.VideoPowerState = VideoPowerState.VideoPowerOn;
             Control_ScreenSaver saver = new Control_ScreenSaver();
+            saver.Veille = 2;   // seconds
+            Assert.Equal(20, saver.Veille);
             saver.StartDetection();
             Assert.True(Pump(VideoPowerState.VideoPowerOff));
 

@@ -285,8 +285,9 @@ namespace WindowsControl
         /// </summary>
         protected override void OnResize(EventArgs e)
         {
-            //I recreate these each time in case the control is resized
-            DoubleBufferImage = new Bitmap(this.ClientSize.Width, this.ClientSize.Height);
+            // The next draw recreates it at the new size: a size passing through zero, as when
+            // Width is set before Height, makes no bitmap
+            DoubleBufferImage = null;
             base.OnResize(e);
         }
         #endregion
@@ -332,6 +333,7 @@ namespace WindowsControl
             // Enter and Space act on this button afterwards.
             if (e.Button == MouseButtons.Left && this._Enabled)
             {
+                lastCursorCoordinates = new Point(e.X, e.Y);
                 this.Capture = true;
                 Focus();
                 DrawButton(true);
@@ -453,10 +455,13 @@ namespace WindowsControl
             // the normal order. Each band uses the colour at its end of the gradient.
             if (_StartOffset > 0)
             {
-                if (_FillDirection == GradientFill.FillDirection.TopToBottom)
-                    grPaint.FillRectangle(new SolidBrush((pressed ^ _ReverseGradient ? this.EndColor : this.StartColor)), 0, 0, _StartOffset, this.Height);
-                else
-                    grPaint.FillRectangle(new SolidBrush((pressed ^ _ReverseGradient ? this.EndColor : this.StartColor)), 0, 0, this.Width, _StartOffset);
+                using (SolidBrush brush = new SolidBrush((pressed ^ _ReverseGradient ? this.EndColor : this.StartColor)))
+                {
+                    if (_FillDirection == GradientFill.FillDirection.TopToBottom)
+                        grPaint.FillRectangle(brush, 0, 0, _StartOffset, this.Height);
+                    else
+                        grPaint.FillRectangle(brush, 0, 0, this.Width, _StartOffset);
+                }
             }
 
             Rectangle rec;
@@ -479,10 +484,13 @@ namespace WindowsControl
 
             if (_EndOffset > 0)
             {
-                if (_FillDirection == GradientFill.FillDirection.TopToBottom)
-                    grPaint.FillRectangle(new SolidBrush((pressed ^ _ReverseGradient ? this.StartColor : this.EndColor)), rec.X + rec.Width, 0, _EndOffset, this.Height);
-                else
-                    grPaint.FillRectangle(new SolidBrush((pressed ^ _ReverseGradient ? this.StartColor : this.EndColor)), 0, rec.Y + rec.Height, this.Width, _EndOffset);
+                using (SolidBrush brush = new SolidBrush((pressed ^ _ReverseGradient ? this.StartColor : this.EndColor)))
+                {
+                    if (_FillDirection == GradientFill.FillDirection.TopToBottom)
+                        grPaint.FillRectangle(brush, rec.X + rec.Width, 0, _EndOffset, this.Height);
+                    else
+                        grPaint.FillRectangle(brush, 0, rec.Y + rec.Height, this.Width, _EndOffset);
+                }
             }
 
             StringFormat format = new StringFormat();
@@ -497,10 +505,14 @@ namespace WindowsControl
             Pen p = new Pen(SystemColors.WindowFrame);
 
             grPaint.DrawRectangle(p, rec);
+            p.Dispose();
 
             // Draw str : type button
             if (TypeButton == ButtonType.TextButton)
-                grPaint.DrawString(this.Text, this.Font, new SolidBrush(this.ForeColor), this.ClientRectangle, format); // Background
+            {
+                using (SolidBrush brush = new SolidBrush(this.ForeColor))
+                    grPaint.DrawString(this.Text, this.Font, brush, this.ClientRectangle, format); // Background
+            }
             else
             {
                 ImageAttributes ia = new ImageAttributes();
@@ -519,9 +531,12 @@ namespace WindowsControl
 
                 // Centred with integer halves. For 80 by 20 and a 17-pixel icon, the top-left
                 // corner is (40 - 8, 10 - 8) = (32, 2).
-                grPaint.DrawImage(Control_Image.ResizePicture(_ciImage.Image, new Size(iWidthPicture, iWidthPicture)), new Rectangle(Convert.ToInt32(this.Width / 2) - Convert.ToInt32(iWidthPicture / 2), Convert.ToInt32(this.Height / 2) - Convert.ToInt32(iWidthPicture / 2),
-                    this.Width, this.Height), 0, 0, this.Width, this.Height, GraphicsUnit.Pixel, ia);
+                using (Image imgResized = Control_Image.ResizePicture(_ciImage.Image, new Size(iWidthPicture, iWidthPicture)))
+                    grPaint.DrawImage(imgResized, new Rectangle(Convert.ToInt32(this.Width / 2) - Convert.ToInt32(iWidthPicture / 2), Convert.ToInt32(this.Height / 2) - Convert.ToInt32(iWidthPicture / 2),
+                        this.Width, this.Height), 0, 0, this.Width, this.Height, GraphicsUnit.Pixel, ia);
+                ia.Dispose();
             }
+            format.Dispose();
 
             // Draw double buffer
             gr.DrawImage(this.DoubleBufferImage, 0, 0);
@@ -536,6 +551,7 @@ namespace WindowsControl
             if (disposing && (components != null))
             {
                 components.Dispose();
+                this.DoubleBufferImage = null;
             }
             base.Dispose(disposing);
         }

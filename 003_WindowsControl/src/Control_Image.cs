@@ -88,9 +88,8 @@ namespace WindowsControl
         public Bitmap Image
         {
             get { return _bmp; }
-            // Setting a new picture does not invalidate the control, so it only appears on the
-            // next paint.
-            set { _bmp = value; }
+            // A new picture is shown at once
+            set { _bmp = value; this.Invalidate(); }
         }
 
         public Color ColorTransparent
@@ -101,11 +100,13 @@ namespace WindowsControl
 
         /// <summary>
         /// Renders into an off-screen bitmap the size of the client area, keys out
-        /// ColorTransparent, then copies the result to the screen. Image must be set before the
-        /// first paint, because _bmp.Width is read with no null check.
+        /// ColorTransparent, then copies the result to the screen. With no Image yet, nothing is
+        /// drawn.
         /// </summary>
         private void Control_Image_Paint(object sender, PaintEventArgs paintg)
         {
+            if (_bmp == null)
+                return;
             Rectangle rect = this.ClientRectangle;
             Bitmap bmp = new Bitmap(rect.Width, this.ClientRectangle.Height);
             Graphics bmpgr = Graphics.FromImage(bmp);
@@ -124,7 +125,8 @@ namespace WindowsControl
             {
                 // ResizePicture returns a bitmap exactly this.Size, so the source rectangle in
                 // pixels matches the control size.
-                bmpgr.DrawImage(ResizePicture(_bmp, this.Size), new Rectangle(0, 0, this.Width, this.Height), 0, 0, this.Width, this.Height, System.Drawing.GraphicsUnit.Pixel, myImageAttribute);
+                using (System.Drawing.Image imgResized = ResizePicture(_bmp, this.Size))
+                    bmpgr.DrawImage(imgResized, new Rectangle(0, 0, this.Width, this.Height), 0, 0, this.Width, this.Height, System.Drawing.GraphicsUnit.Pixel, myImageAttribute);
             }
             Graphics gr;
             // Output goes through a new Graphics from CreateGraphics, not the one in paintg. That
@@ -134,6 +136,7 @@ namespace WindowsControl
             bmp.Dispose();
             gr.Dispose();
             bmpgr.Dispose();
+            myImageAttribute.Dispose();
 
 
         }
@@ -146,8 +149,8 @@ namespace WindowsControl
                 throw new ArgumentNullException("image", "Null passed to ResizePictureToMaximum");
             }
             // The two branches differ only in the zero guard on heightPercentage. In both, the
-            // result is a maxSize bitmap with a white background wherever the picture does not
-            // cover it.
+            // picture keeps its proportions, scaled by the smaller ratio, and the result is a
+            // maxSize bitmap with a white background wherever the picture does not cover it.
             if (image.Width > maxSize.Width || image.Height > maxSize.Height)
             {
                 System.Drawing.Image img = new Bitmap(maxSize.Width, maxSize.Height);
@@ -155,25 +158,22 @@ namespace WindowsControl
                 {
                     grImg.Clear(Color.White);
 
-                    // Both operands are int, so the ratio is a whole number before it becomes a
-                    // float. A 200 wide target over a 300 wide image gives 0, and over a 90 wide
-                    // image gives 2.
-                    float widthPercentage = maxSize.Width / image.Width;
-                    float heightPercentage = maxSize.Height / image.Height;
+                    // A 200 wide target over a 300 wide image gives 0.67, and over a 90 wide image
+                    // gives 2.22.
+                    float widthPercentage = (float)maxSize.Width / image.Width;
+                    float heightPercentage = (float)maxSize.Height / image.Height;
                     int newwidth = maxSize.Width;
                     int newheight = maxSize.Height;
                     if (widthPercentage > heightPercentage)
                     {
-                        // When the image is larger than the target height, the ratio is 0. Scaling
-                        // by it would give a width of 0, so the full target width is kept instead.
                         if (heightPercentage != 0)
                         {
-                            newwidth = (int)(Math.Ceiling(maxSize.Width * heightPercentage));
+                            newwidth = (int)(Math.Ceiling(image.Width * heightPercentage));
                         }
                     }
                     else if (heightPercentage > widthPercentage)
                     {
-                        newheight = (int)(Math.Ceiling(maxSize.Height * widthPercentage));
+                        newheight = (int)(Math.Ceiling(image.Height * widthPercentage));
                     }
                     grImg.DrawImage(image, new Rectangle(0, 0, newwidth, newheight), new Rectangle(0, 0, image.Width, image.Height), GraphicsUnit.Pixel);
                 }
@@ -186,19 +186,19 @@ namespace WindowsControl
                 {
                     grImg.Clear(Color.White);
 
-                    float widthPercentage = maxSize.Width / image.Width;
-                    float heightPercentage = maxSize.Height / image.Height;
+                    float widthPercentage = (float)maxSize.Width / image.Width;
+                    float heightPercentage = (float)maxSize.Height / image.Height;
                     int newwidth = maxSize.Width;
                     int newheight = maxSize.Height;
                     if (widthPercentage > heightPercentage)
                     {
                         // In this branch the image fits inside maxSize, so both ratios are at
                         // least 1.
-                        newwidth = (int)(Math.Ceiling(maxSize.Width * heightPercentage));
+                        newwidth = (int)(Math.Ceiling(image.Width * heightPercentage));
                     }
                     else if (heightPercentage > widthPercentage)
                     {
-                        newheight = (int)(Math.Ceiling(maxSize.Height * widthPercentage));
+                        newheight = (int)(Math.Ceiling(image.Height * widthPercentage));
                     }
                     grImg.DrawImage(image, new Rectangle(0, 0, newwidth, newheight), new Rectangle(0, 0, image.Width, image.Height), GraphicsUnit.Pixel);
                 }

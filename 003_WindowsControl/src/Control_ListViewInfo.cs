@@ -90,9 +90,8 @@ namespace WindowsControl
             // Header is 40 pixels high and details are 100. The 40 must match the offset used for
             // the details in SetPanelLocation.
             panelInformation._panelLite.Size = new Size(this.Width, 40);
-            // Every new panel starts with Fast. The list's own FoldEffect reaches it only when
-            // FoldEffect is set again.
-            panelInformation.FoldEffect = Control_PanelInformationFold.FoldSpeedEffect.Fast;
+            // Every new panel starts with the list's own FoldEffect.
+            panelInformation.FoldEffect = this._foldEffect;
             panelInformation._panelInfos.Size = new Size(this.Width, 100);
             panelInformation._iMaxSizePanelID = panelInformation._panelInfos.Size.Height;
             panelInformation.NameControl = strName;

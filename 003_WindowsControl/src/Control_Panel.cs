@@ -95,8 +95,7 @@ namespace WindowsControl
             set
             {
                 this._lbTitle = value;
-                // Assigning null leaves _bIsTitle as it was, so a panel that once had a title
-                // keeps painting in title mode.
+                // Assigning null goes back to painting the added labels
                 if (_lbTitle != null)
                 {
                     _bIsTitle = true;
@@ -108,6 +107,8 @@ namespace WindowsControl
                     this.Size = this.TitleLabel.Size;
                     this.Location = new Point(0, 0);
                 }
+                else
+                    _bIsTitle = false;
             }
         }
 
@@ -115,16 +116,16 @@ namespace WindowsControl
 
 
         /// <summary>
-        /// The buffer is created at ClientSize on first use and is not rebuilt when the size
-        /// changes. Assigning a new bitmap disposes the old one.
+        /// The buffer is created at ClientSize on first use and rebuilt when the size changes.
+        /// Assigning a new bitmap disposes the old one.
         /// </summary>
         private Bitmap DoubleBufferImage
         {
             get
             {
-                if (this._DoubleBuffer == null)
+                if (this._DoubleBuffer == null || this._DoubleBuffer.Size != this.ClientSize)
                 {
-                    this._DoubleBuffer = new Bitmap(this.ClientSize.Width, this.ClientSize.Height);
+                    this.DoubleBufferImage = new Bitmap(this.ClientSize.Width, this.ClientSize.Height);
                 }
                 return this._DoubleBuffer;
             }
@@ -161,7 +162,9 @@ namespace WindowsControl
             SFormat.Alignment = StringAlignment.Center;
             SFormat.LineAlignment = StringAlignment.Center;
             // Text is drawn before the labels, so labels paint over it.
-            tmpGr.DrawString(this.Text, this.Font, new SolidBrush(this.ForeColor), this.ClientRectangle, SFormat);
+            using (SolidBrush brush = new SolidBrush(this.ForeColor))
+                tmpGr.DrawString(this.Text, this.Font, brush, this.ClientRectangle, SFormat);
+            SFormat.Dispose();
 
             Recta = this.ClientRectangle;
             // Shrinking by one keeps the frame's right and bottom edges inside the client area.
@@ -169,6 +172,7 @@ namespace WindowsControl
             Recta.Height -= 1;
             Pen MyPen = new Pen(SystemColors.WindowFrame);
             tmpGr.DrawRectangle(MyPen, Recta);
+            MyPen.Dispose();
 
             gr.DrawImage(this.DoubleBufferImage, 0, 0);
             tmpGr.Dispose();

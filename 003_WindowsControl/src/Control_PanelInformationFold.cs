@@ -80,9 +80,11 @@ namespace WindowsControl
             // wherever they overlap. The result goes to the screen in a single DrawImage.
             Bitmap bitmap = new Bitmap(base.ClientRectangle.Width, base.ClientRectangle.Height);
             Graphics graphic = Graphics.FromImage(bitmap);
-            this._panelInfos_Paint(sender, new PaintEventArgs(graphic, base.ClientRectangle));
-            this._panelLite_Paint(sender, new PaintEventArgs(graphic, base.ClientRectangle));
+            this._panelInfos_Paint(this._panelInfos, new PaintEventArgs(graphic, base.ClientRectangle));
+            this._panelLite_Paint(this._panelLite, new PaintEventArgs(graphic, base.ClientRectangle));
             e.Graphics.DrawImage(bitmap, 0, 0);
+            graphic.Dispose();
+            bitmap.Dispose();
         }
 
         public void _panelLite_Click(object sender, EventArgs e)
@@ -147,8 +149,8 @@ namespace WindowsControl
                 case Control_PanelInformationFold.FoldSpeedEffect.None:
                     {
                         // One step equal to the full height means a fold or unfold finishes in a
-                        // single pass.
-                        i = this._iMaxSizePanelID;
+                        // single pass. With no maximum set, the height shown now is the full one.
+                        i = Math.Max(this._iMaxSizePanelID, this._panelInfos.Height);
                         break;
                     }
                 // Reached only by integer values cast to the enum that match none of its members.
@@ -231,19 +233,20 @@ namespace WindowsControl
         private void _panelLite_Paint(object sender, PaintEventArgs e)
         {
             // The colours are shared fields, so each paint handler sets its own pair before
-            // DrawPanel. Each setter also invalidates the control.
-            this.StartColor = Color.Gray;
-            this.EndColor = Color.Silver;
+            // DrawPanel. The fields are set, not the properties, which would invalidate the
+            // control again.
+            this._StartColor = Color.Gray;
+            this._EndColor = Color.Silver;
             Size clientSize = ((Panel)sender).ClientSize;
             this.DrawPanel(e.Graphics, base.Capture, clientSize);
             foreach (Control _listControlPanelLite in this._listControlPanelLite)
             {
                 try
                 {
-                    (((Label)_listControlPanelLite)).Size = base.ClientSize;
+                    (((Label)_listControlPanelLite)).Size = clientSize;
                     if (this._panelLite.Visible)
                     {
-                        Control_LabelTools.DrawLabel((Label)_listControlPanelLite, e.Graphics, base.ClientSize);
+                        Control_LabelTools.DrawLabel((Label)_listControlPanelLite, e.Graphics, clientSize);
                     }
                 }
                 catch
@@ -258,8 +261,8 @@ namespace WindowsControl
             // Nothing is drawn while the area is folded to zero height.
             if (this._panelInfos.Height != 0)
             {
-                this.StartColor = Color.Silver;
-                this.EndColor = Color.White;
+                this._StartColor = Color.Silver;
+                this._EndColor = Color.White;
                 Size clientSize = ((Panel)sender).ClientSize;
                 if (this._panelInfos.Visible)
                 {
@@ -269,7 +272,7 @@ namespace WindowsControl
                         try
                         {
                             // Controls that are not Labels are skipped here without any notice.
-                            Control_LabelTools.DrawLabel((Label)_listControlPanelInfo, e.Graphics, base.ClientSize);
+                            Control_LabelTools.DrawLabel((Label)_listControlPanelInfo, e.Graphics, clientSize);
                         }
                         catch
                         {
@@ -335,7 +338,7 @@ namespace WindowsControl
         {
             get
             {
-                // Created once, at the client size in effect on first use.
+                // DrawPanel sets it at the size of the area it paints.
                 if (this._DoubleBuffer == null)
                 {
                     this._DoubleBuffer = new Bitmap(base.ClientSize.Width, base.ClientSize.Height);
@@ -357,11 +360,11 @@ namespace WindowsControl
         {
             Graphics bufferImage;
             Rectangle clientRectangle;
-            // Resizes the whole control to the size of the area being painted before the buffer is
-            // used.
-            base.ClientSize = size;
+            // The buffer takes the size of the area being painted; the control keeps its own.
+            if (this._DoubleBuffer == null || this._DoubleBuffer.Size != size)
+                this.DoubleBufferImage = new Bitmap(size.Width, size.Height);
             bufferImage = Graphics.FromImage(this.DoubleBufferImage);
-            clientRectangle = base.ClientRectangle;
+            clientRectangle = new Rectangle(Point.Empty, size);
             if (this._FillDirection == GradientFill.FillDirection.LeftToRight)
             {
                 clientRectangle.X = 0;
@@ -373,13 +376,14 @@ namespace WindowsControl
             // Pressed XOR reverse swaps the colours when exactly one of them is true. For example,
             // pressed with no reverse fills from EndColor to StartColor.
             GradientFill.Fill(bufferImage, clientRectangle, (pressed ^ this._ReverseGradient ? this._EndColor : this._StartColor), (pressed ^ this._ReverseGradient ? this._StartColor : this._EndColor), this._FillDirection);
-            clientRectangle = base.ClientRectangle;
+            clientRectangle = new Rectangle(Point.Empty, size);
             // DrawRectangle covers width+1 by height+1 pixels, so shrinking by one keeps the right
             // and bottom edges inside the bitmap.
             clientRectangle.Width = clientRectangle.Width - 1;
             clientRectangle.Height = clientRectangle.Height - 1;
             Pen pen = new Pen(SystemColors.WindowFrame);
             bufferImage.DrawRectangle(pen, clientRectangle);
+            pen.Dispose();
             gr.DrawImage(this.DoubleBufferImage, 0, 0);
             bufferImage.Dispose();
         }
@@ -403,6 +407,8 @@ namespace WindowsControl
             {
                 this.components.Dispose();
             }
+            if (disposing)
+                this.DoubleBufferImage = null;
             base.Dispose(disposing);
         }
 

@@ -33,11 +33,11 @@ namespace WindowsControl
             {
                 string registry = "System\\CurrentControlSet\\Control\\Power\\Timeouts";
                 RegistryKey rk = Registry.LocalMachine.OpenSubKey(registry);
-                string[] str = rk.GetValueNames();
-                // Takes the fourth value name in the order the key returns them, and multiplies
-                // its number by 5. If anything fails, the exception is swallowed, _bDetection
-                // stays false and _iVeille stays 0.
-                _iVeille = Convert.ToInt32(Convert.ToInt32(rk.GetValue(str[3]).ToString()) * 5);
+                // Takes the battery's user idle timeout, by its name, and multiplies its number by
+                // 5. If anything fails, the exception is swallowed, _bDetection stays false and
+                // _iVeille stays 0.
+                _iVeille = Convert.ToInt32(Convert.ToInt32(rk.GetValue("BattUserIdle").ToString()) * 5);
+                rk.Close();
                 _bDetection = true;
             }
             catch { }
@@ -145,9 +145,9 @@ namespace WindowsControl
         public int Veille
         {
             get { return _iVeille; }
-            // The setter stores seconds times 1000, but the getter returns the raw value. Setting
-            // 5 reads back as 5000, and the loop then waits about 5000 ticks.
-            set { _iVeille = value * 1000; }
+            // The setter takes seconds and stores ticks of about 100 ms, which the getter returns.
+            // Setting 5 reads back as 50, and the loop then waits about 5 s.
+            set { _iVeille = value * 10; }
         }
         public Boolean Active
         {

@@ -30,7 +30,7 @@ namespace WindowsControl
         #region CD : Variables Double Buffer
 
         /// <summary>
-        /// Created at the client size on first use and kept between paints.
+        /// Created at the client size on first use and kept between paints of the same size.
         /// </summary>
         private Bitmap _DoubleBuffer;
 
@@ -114,12 +114,14 @@ namespace WindowsControl
             Pen p = new Pen(SystemColors.WindowFrame);
 
             grDraw.DrawRectangle(p, rec);
+            p.Dispose();
 
             #region Draw image network
             
-            // Each of the five exact strengths 20, 40, 60, 80 and 100 loads its own embedded
-            // bitmap. The names must match the full manifest resource names, namespace included.
-            switch (SystemState.PhoneSignalStrength)
+            // The strength, from 0 to 100, is rounded up to one of 20, 40, 60, 80 and 100, each
+            // with its own embedded bitmap: 0 to 20 is 20, 21 to 40 is 40. The names must match
+            // the full manifest resource names, namespace included.
+            switch (Math.Min(100, Math.Max(20, (SystemState.PhoneSignalStrength + 19) / 20 * 20)))
             {
                 case 20:
                     _bmpNetwork = new Bitmap(_asm.GetManifestResourceStream("WindowsControl.Resources.Reseau.VeryLow.bmp"));
@@ -153,14 +155,15 @@ namespace WindowsControl
                 iWidthPicture = Convert.ToInt32(this.Width * 0.3);
                 iHeightPicture = Convert.ToInt32(this.Height * 0.9);
 
-                grDraw.DrawImage(Control_Image.ResizePicture(_bmpNetwork, new System.Drawing.Size(iWidthPicture, iHeightPicture)),
-                    new Rectangle(3, Convert.ToInt32(this.Height * 0.1), iWidthPicture, iHeightPicture),
-                    0,
-                    0,
-                    this.Width,
-                    this.Height,
-                    GraphicsUnit.Pixel,
-                    ia);
+                using (Image imgResized = Control_Image.ResizePicture(_bmpNetwork, new System.Drawing.Size(iWidthPicture, iHeightPicture)))
+                    grDraw.DrawImage(imgResized,
+                        new Rectangle(3, Convert.ToInt32(this.Height * 0.1), iWidthPicture, iHeightPicture),
+                        0,
+                        0,
+                        iWidthPicture,
+                        iHeightPicture,
+                        GraphicsUnit.Pixel,
+                        ia);
             }
             else
             {
@@ -168,8 +171,8 @@ namespace WindowsControl
                     new Rectangle(0, Convert.ToInt32(this.Height * 0.1), _bmpNetwork.Width, _bmpNetwork.Height),
                     0,
                     0,
-                    this.Width,
-                    this.Height,
+                    _bmpNetwork.Width,
+                    _bmpNetwork.Height,
                     GraphicsUnit.Pixel,
                     ia);
             }
@@ -181,9 +184,12 @@ namespace WindowsControl
 
             // Text starts at 10% of the width and 20% of the height. For 240 by 26 that is (24,
             // 5).
-            grDraw.DrawString(SystemState.PhoneOperatorName, new Font("Arial", 7, FontStyle.Bold),
-                new SolidBrush(Color.Black),
+            Font fontOperator = new Font("Arial", 7, FontStyle.Bold);
+            SolidBrush brushText = new SolidBrush(Color.Black);
+            grDraw.DrawString(SystemState.PhoneOperatorName, fontOperator,
+                brushText,
                 new RectangleF(Convert.ToInt32(this.Width * 0.1), Convert.ToInt32(Height * 0.2), this.Width, this.Height));
+            fontOperator.Dispose();
 
             DateTime currentTime = SystemState.Time;
 
@@ -199,9 +205,11 @@ namespace WindowsControl
             // Centred by taking half the measured text width from the middle of the bar. For a
             // width of 240 and text 30 pixels wide, X is 120 - 15 = 105.
             grDraw.DrawString(currentMin, fontTime,
-                new SolidBrush(Color.Black),
+                brushText,
                 new RectangleF(Convert.ToInt32(this.Width / 2) - Convert.ToInt32((grDraw.MeasureString(currentMin, fontTime).Width) / 2),
                     Convert.ToInt32(Height * 0.2), this.Width, this.Height));
+            fontTime.Dispose();
+            brushText.Dispose();
 
             #region Draw image battery
 
@@ -228,39 +236,41 @@ namespace WindowsControl
 
             ia.SetColorKey(Color.White, Color.White);
 
-            // When scaled, the battery picture is 70% of the bar height and centred vertically.
-            // For a height of 26 it is 18 high, with its top at 13 - 9 = 4.
+            // When scaled, the battery picture is 70% of the bar height and centred vertically,
+            // 5 pixels from the right edge. For 240 by 26 it is 72 by 18 at (163, 4).
             if ((_bmpBattery.Height > this.Height) || (_bmpBattery.Height < this.Height))
             {
                 iWidthPicture = Convert.ToInt32(this.Width * 0.3);
                 iHeightPicture = Convert.ToInt32(this.Height * 0.7);
 
-                grDraw.DrawImage(Control_Image.ResizePicture(_bmpBattery, new Size(iWidthPicture, iHeightPicture)),
-                    new Rectangle(Convert.ToInt32(this.Width * 0.9), Convert.ToInt32(this.Height * 0.5) - Convert.ToInt32(iHeightPicture / 2),
-                    iWidthPicture,
-                    iHeightPicture),
-                    0,
-                    0,
-                    this.Width,
-                    this.Height,
-                    GraphicsUnit.Pixel,
-                    ia);
+                using (Image imgResized = Control_Image.ResizePicture(_bmpBattery, new Size(iWidthPicture, iHeightPicture)))
+                    grDraw.DrawImage(imgResized,
+                        new Rectangle(this.Width - iWidthPicture - 5, Convert.ToInt32(this.Height * 0.5) - Convert.ToInt32(iHeightPicture / 2),
+                        iWidthPicture,
+                        iHeightPicture),
+                        0,
+                        0,
+                        iWidthPicture,
+                        iHeightPicture,
+                        GraphicsUnit.Pixel,
+                        ia);
             }
             else
             {
-                // When drawn at its own size, the picture sits 5 pixels from the right edge with
-                // its top at half the bar height.
+                // When drawn at its own size, the picture sits 5 pixels from the right edge,
+                // centred vertically.
                 grDraw.DrawImage(_bmpBattery,
-                    new Rectangle(Width - _bmpBattery.Width - 5, Convert.ToInt32(this.Height * 0.5), _bmpBattery.Width, _bmpBattery.Height),
+                    new Rectangle(Width - _bmpBattery.Width - 5, Convert.ToInt32(this.Height * 0.5) - Convert.ToInt32(_bmpBattery.Height / 2), _bmpBattery.Width, _bmpBattery.Height),
                     0,
                     0,
-                    this.Width,
-                    this.Height,
+                    _bmpBattery.Width,
+                    _bmpBattery.Height,
                     GraphicsUnit.Pixel,
                     ia);
             }
 
             _bmpBattery.Dispose();
+            ia.Dispose();
 
             #endregion
 
@@ -274,15 +284,15 @@ namespace WindowsControl
         #region CD : Double buffer
 
         /// <summary>
-        /// The getter creates the buffer at the client size if there is none. The setter disposes
-        /// the old buffer before storing the new one.
+        /// The getter creates the buffer at the client size if there is none or its size has
+        /// changed. The setter disposes the old buffer before storing the new one.
         /// </summary>
         private Bitmap DoubleBufferImage
         {
             get
             {
-                if (_DoubleBuffer == null)
-                    _DoubleBuffer = new Bitmap(this.ClientSize.Width, this.ClientSize.Height);
+                if (_DoubleBuffer == null || _DoubleBuffer.Size != this.ClientSize)
+                    DoubleBufferImage = new Bitmap(this.ClientSize.Width, this.ClientSize.Height);
 
                 return _DoubleBuffer;
             }

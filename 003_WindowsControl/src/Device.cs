@@ -9,6 +9,9 @@ namespace WindowsControl
         [DllImport("coredll")]
         private static extern IntPtr GetDC(IntPtr hwnd);
 
+        [DllImport("coredll")]
+        private static extern int ReleaseDC(IntPtr hwnd, IntPtr hdc);
+
         /// <summary>
         /// The two ExtEscape overloads differ in where the struct goes. Here it is the input
         /// buffer, used to set the power state.
@@ -51,6 +54,7 @@ namespace WindowsControl
                 // value is returned.
                 int result = ExtEscape(hdc, GETPOWERMANAGEMENT,
                         0, IntPtr.Zero, 12, ref vpm);
+                ReleaseDC(IntPtr.Zero, hdc);
                 return vpm.PowerState;
             }
             set
@@ -64,6 +68,7 @@ namespace WindowsControl
                 vpm.PowerState = value;
                 int result = ExtEscape(hdc, SETPOWERMANAGEMENT,
                         vpm.Length, ref vpm, 0, IntPtr.Zero);
+                ReleaseDC(IntPtr.Zero, hdc);
             }
         }
 

@@ -91,6 +91,12 @@ intptr_t GetDC(intptr_t hWnd)
     return 1;
 }
 
+/* The one device context above is never really taken, so there is nothing to give back. */
+int ReleaseDC(intptr_t hWnd, intptr_t hdc)
+{
+    return 1;
+}
+
 int ExtEscape(intptr_t hdc, int nEscape, int cbInput, const VideoPowerManagement *in, int cbOutput, VideoPowerManagement *out)
 {
     if (nEscape == SETPOWERMANAGEMENT && in != NULL && cbInput >= (int)sizeof(VideoPowerManagement))
