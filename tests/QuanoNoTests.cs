@@ -81,8 +81,8 @@ namespace Tests
             QuanoNo.QuanoNo multiTouch = new QuanoNo.QuanoNo();
             long lPacked = (long)Phone.Pack(479, 799);
 
-            Assert.Equal(479, Phone.Call(multiTouch, "HiWord", lPacked));
-            Assert.Equal(799, Phone.Call(multiTouch, "LoWord", lPacked));
+            Assert.Equal(479, Phone.Call(multiTouch, "LoWord", lPacked));
+            Assert.Equal(799, Phone.Call(multiTouch, "HiWord", lPacked));
         }
     }
 }

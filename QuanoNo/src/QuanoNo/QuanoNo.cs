@@ -106,22 +106,21 @@ namespace QuanoNo
         //===============================================================================
 
         /// <summary>
-        /// Extracts the low word of the data input
+        /// Extracts the high word of the data input
         /// </summary>
-        /// <param name="l">The long from which the low word is to be retrieved</param> 
-        private int LoWord(long l)
+        /// <param name="l">The long from which the high word is to be retrieved</param> 
+        private int HiWord(long l)
         {
             // Shifts the upper 16 bits down, so 13107300 (200*65536+100) gives 200 whatever the
-            // lower half holds. The mask keeps the value between 0 and 65535, so the checked cast
-            // cannot throw.
-            return checked((int)((l >> 16) & 0xFFFF));
+            // lower half holds. The mask keeps the value between 0 and 65535.
+            return (int)((l >> 16) & 0xFFFF);
         }
 
         /// <summary>
         /// Extracts the low word of the data input
         /// </summary>
         /// <param name="l">The long from which the low word is to be retrieved</param> 
-        private int HiWord(long l)
+        private int LoWord(long l)
         {
             // Keeps the lower 16 bits with no sign extension, so 13107300 gives 100. A negative
             // coordinate comes back as a value just below 65536.
@@ -141,7 +140,7 @@ namespace QuanoNo
             // form's Left/Top and PositionFix makes both relative to the form.
             if (msg == Zooming)
             {
-                FingerFix(HiWord((long)lParam) - frmMulti.Left - PositionFix.X, LoWord((long)lParam) - frmMulti.Top - PositionFix.Y);
+                FingerFix(LoWord((long)lParam) - frmMulti.Left - PositionFix.X, HiWord((long)lParam) - frmMulti.Top - PositionFix.Y);
                 // FingerFixID has already been refreshed for this message by the time this runs.
                 SetFingers(lParam, wParam);
                 // Finger 0 is always reported as Middle and finger 1 as Right. The sender is a new
@@ -151,7 +150,7 @@ namespace QuanoNo
             }
             else if (msg == ZoomBegin)
             {
-                FingerFix(HiWord((long)lParam) - frmMulti.Left - PositionFix.X, LoWord((long)lParam) - frmMulti.Top - PositionFix.Y);
+                FingerFix(LoWord((long)lParam) - frmMulti.Left - PositionFix.X, HiWord((long)lParam) - frmMulti.Top - PositionFix.Y);
                 // Begin carries both fingers, so it reports where they touch now. End reports the
                 // positions the last zooming message stored.
                 SetFingers(lParam, wParam);
@@ -160,7 +159,7 @@ namespace QuanoNo
             }
             else if (msg == ZoomEnd)
             {
-                FingerFix(HiWord((long)lParam) - frmMulti.Left - PositionFix.X, LoWord((long)lParam) - frmMulti.Top - PositionFix.Y);
+                FingerFix(LoWord((long)lParam) - frmMulti.Left - PositionFix.X, HiWord((long)lParam) - frmMulti.Top - PositionFix.Y);
                 if (MouseUpEvent != null) { MouseUpEvent(new object(), new MouseEventArgs(System.Windows.Forms.MouseButtons.Middle, 1, Fingers[0].Position.X, Fingers[0].Position.Y, 0)); }
                 if (MouseUpEvent != null) { MouseUpEvent(new object(), new MouseEventArgs(System.Windows.Forms.MouseButtons.Right, 1, Fingers[1].Position.X, Fingers[1].Position.Y, 0)); }
             }
@@ -212,8 +211,8 @@ namespace QuanoNo
         /// <param name="wParam">Packed point of the other finger</param>
         private void SetFingers(System.IntPtr lParam, System.IntPtr wParam)
         {
-            Fingers[FingerFixID[0]].Position = new Point(HiWord((long)lParam) - frmMulti.Left - PositionFix.X, LoWord((long)lParam) - frmMulti.Top - PositionFix.Y);
-            Fingers[FingerFixID[1]].Position = new Point(HiWord((long)wParam) - frmMulti.Left - PositionFix.X, LoWord((long)wParam) - frmMulti.Top - PositionFix.Y);
+            Fingers[FingerFixID[0]].Position = new Point(LoWord((long)lParam) - frmMulti.Left - PositionFix.X, HiWord((long)lParam) - frmMulti.Top - PositionFix.Y);
+            Fingers[FingerFixID[1]].Position = new Point(LoWord((long)wParam) - frmMulti.Left - PositionFix.X, HiWord((long)wParam) - frmMulti.Top - PositionFix.Y);
         }
 
         /// <summary>
