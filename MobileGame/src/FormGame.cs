@@ -127,11 +127,11 @@ namespace MobileGame
             _bmpPalet = new Bitmap(_asm.GetManifestResourceStream("MultiTouchHockey.Palet.jpg"));
             _bmpGoal = new Bitmap(_asm.GetManifestResourceStream("MultiTouchHockey.Goal.bmp"));
 
-            _iDemiWidthPlayer = Convert.ToInt32(_bmpPlayer1.Width / 2);
-            _iDemiHeightPlayer = Convert.ToInt32(_bmpPlayer1.Height / 2);
+            _iDemiWidthPlayer = _bmpPlayer1.Width / 2;
+            _iDemiHeightPlayer = _bmpPlayer1.Height / 2;
 
-            _iDemiWidthPalet = Convert.ToInt32(_bmpPalet.Width / 2);
-            _iDemiHeightPalet = Convert.ToInt32(_bmpPalet.Height / 2);
+            _iDemiWidthPalet = _bmpPalet.Width / 2;
+            _iDemiHeightPalet = _bmpPalet.Height / 2;
 
             DefaultPosition(PalletPosition.Start);
 
@@ -157,10 +157,10 @@ namespace MobileGame
             {
                 case PalletPosition.Start:
                     // Position : Palet
-                    _iXPalet = Convert.ToInt32(Screen.PrimaryScreen.Bounds.Width / 2) - Convert.ToInt32(_bmpPalet.Width / 2);
-                    _iYPalet = Convert.ToInt32(Screen.PrimaryScreen.Bounds.Height / 2) - Convert.ToInt32(_bmpPalet.Height / 2);
-                    _pointMiddlePalet.X = _iXPalet + Convert.ToInt32(_bmpPalet.Width / 2);
-                    _pointMiddlePalet.Y = _iYPalet + Convert.ToInt32(_bmpPalet.Height / 2);
+                    _iXPalet = Screen.PrimaryScreen.Bounds.Width / 2 - _bmpPalet.Width / 2;
+                    _iYPalet = Screen.PrimaryScreen.Bounds.Height / 2 - _bmpPalet.Height / 2;
+                    _pointMiddlePalet.X = _iXPalet + _bmpPalet.Width / 2;
+                    _pointMiddlePalet.Y = _iYPalet + _bmpPalet.Height / 2;
                     _pointOldPalet = _pointMiddlePalet;
                     _vectorPalet = new VecteurDirecteur(0, 0);
 
@@ -169,10 +169,10 @@ namespace MobileGame
                     break;
                 case PalletPosition.Joueur1:
                     // Position : Palet
-                    _iXPalet = Convert.ToInt32(Screen.PrimaryScreen.Bounds.Width / 2) - Convert.ToInt32(_bmpPalet.Width / 2);
-                    _iYPalet = Convert.ToInt32(Screen.PrimaryScreen.Bounds.Height * 0.70) - Convert.ToInt32(_bmpPalet.Height / 2);
-                    _pointMiddlePalet.X = _iXPalet + Convert.ToInt32(_bmpPalet.Width / 2);
-                    _pointMiddlePalet.Y = _iYPalet + Convert.ToInt32(_bmpPalet.Height / 2);
+                    _iXPalet = Screen.PrimaryScreen.Bounds.Width / 2 - _bmpPalet.Width / 2;
+                    _iYPalet = Convert.ToInt32(Screen.PrimaryScreen.Bounds.Height * 0.70) - _bmpPalet.Height / 2;
+                    _pointMiddlePalet.X = _iXPalet + _bmpPalet.Width / 2;
+                    _pointMiddlePalet.Y = _iYPalet + _bmpPalet.Height / 2;
                     _pointOldPalet = _pointMiddlePalet;
                     _vectorPalet = new VecteurDirecteur(0, 0);
 
@@ -182,10 +182,10 @@ namespace MobileGame
                     break;
                 case PalletPosition.Joueur2:
                     // Position : Palet
-                    _iXPalet = Convert.ToInt32(Screen.PrimaryScreen.Bounds.Width / 2) - Convert.ToInt32(_bmpPalet.Width / 2);
-                    _iYPalet = Convert.ToInt32(Screen.PrimaryScreen.Bounds.Height * 0.30) - Convert.ToInt32(_bmpPalet.Height / 2);
-                    _pointMiddlePalet.X = _iXPalet + Convert.ToInt32(_bmpPalet.Width / 2);
-                    _pointMiddlePalet.Y = _iYPalet + Convert.ToInt32(_bmpPalet.Height / 2);
+                    _iXPalet = Screen.PrimaryScreen.Bounds.Width / 2 - _bmpPalet.Width / 2;
+                    _iYPalet = Convert.ToInt32(Screen.PrimaryScreen.Bounds.Height * 0.30) - _bmpPalet.Height / 2;
+                    _pointMiddlePalet.X = _iXPalet + _bmpPalet.Width / 2;
+                    _pointMiddlePalet.Y = _iYPalet + _bmpPalet.Height / 2;
                     _pointOldPalet = _pointMiddlePalet;
                     _vectorPalet = new VecteurDirecteur(0, 0);
 
@@ -196,17 +196,17 @@ namespace MobileGame
             _bColised = false;
 
             // Player 1
-            _iXJoueur1 = Convert.ToInt32(Screen.PrimaryScreen.Bounds.Width / 2) - Convert.ToInt32(_bmpPlayer1.Width / 2);
+            _iXJoueur1 = Screen.PrimaryScreen.Bounds.Width / 2 - _bmpPlayer1.Width / 2;
             _iYJoueur1 = Screen.PrimaryScreen.Bounds.Height - _bmpPlayer1.Height;
-            _pointMiddleJoueur1.X = _iXJoueur1 + Convert.ToInt32(_bmpPlayer1.Width / 2);
-            _pointMiddleJoueur1.Y = _iYJoueur1 + Convert.ToInt32(_bmpPlayer1.Height / 2);
+            _pointMiddleJoueur1.X = _iXJoueur1 + _bmpPlayer1.Width / 2;
+            _pointMiddleJoueur1.Y = _iYJoueur1 + _bmpPlayer1.Height / 2;
             _pointOldPlayer1 = _pointMiddleJoueur1;
 
             // Player 2
-            _iXJoueur2 = Convert.ToInt32(Screen.PrimaryScreen.Bounds.Width / 2) - Convert.ToInt32(_bmpPlayer1.Width / 2);
+            _iXJoueur2 = Screen.PrimaryScreen.Bounds.Width / 2 - _bmpPlayer1.Width / 2;
             _iYJoueur2 = 0;
-            _pointMiddleJoueur2.X = _iXJoueur2 + Convert.ToInt32(_bmpPlayer2.Width / 2);
-            _pointMiddleJoueur2.Y = _iYJoueur2 + Convert.ToInt32(_bmpPlayer2.Height / 2);
+            _pointMiddleJoueur2.X = _iXJoueur2 + _bmpPlayer2.Width / 2;
+            _pointMiddleJoueur2.Y = _iYJoueur2 + _bmpPlayer2.Height / 2;
             _pointOldPlayer2 = _pointMiddleJoueur2;
 
             // Unknown
@@ -715,23 +715,23 @@ namespace MobileGame
             {
                 if (point1.Y <= point2.Y)
                 {
-                    return Math.Sqrt(Math.Pow((double)(point2.X - point1.X), 2) + Math.Pow((double)(point2.Y - point1.Y), 2));
+                    return Math.Sqrt(Math.Pow(point2.X - point1.X, 2) + Math.Pow(point2.Y - point1.Y, 2));
 
                 }
                 else
                 {
-                    return Math.Sqrt(Math.Pow((double)(point2.X - point1.X), 2) + Math.Pow((double)(point1.Y - point2.Y), 2));
+                    return Math.Sqrt(Math.Pow(point2.X - point1.X, 2) + Math.Pow(point1.Y - point2.Y, 2));
                 }
             }
             else if (point1.X >= point2.X)
             {
                 if (point1.Y <= point2.Y)
                 {
-                    return Math.Sqrt(Math.Pow((double)(point1.X - point2.X), 2) + Math.Pow((double)(point2.Y - point1.Y), 2));
+                    return Math.Sqrt(Math.Pow(point1.X - point2.X, 2) + Math.Pow(point2.Y - point1.Y, 2));
                 }
                 else
                 {
-                    return Math.Sqrt(Math.Pow((double)(point1.X - point2.X), 2) + Math.Pow((double)(point1.Y - point2.Y), 2));
+                    return Math.Sqrt(Math.Pow(point1.X - point2.X, 2) + Math.Pow(point1.Y - point2.Y, 2));
                 }
 
             }
@@ -742,26 +742,26 @@ namespace MobileGame
         private void CheckPaletOutOfScreen()
         {
             // Check is Out of Screen : Horizontal
-            if (_pointMiddleJoueur1.X < Convert.ToInt32(_bmpPlayer1.Width / 2))
-            { _pointMiddleJoueur1.X = Convert.ToInt32(_bmpPlayer1.Width / 2); _iXJoueur1 = 0; }
-            if (_pointMiddleJoueur1.X > Screen.PrimaryScreen.Bounds.Width - Convert.ToInt32(_bmpPlayer1.Width / 2))
-            { _pointMiddleJoueur1.X = Screen.PrimaryScreen.Bounds.Width - Convert.ToInt32(_bmpPlayer1.Width / 2); _iXJoueur1 = Screen.PrimaryScreen.Bounds.Width - _bmpPlayer1.Width; }
+            if (_pointMiddleJoueur1.X < _bmpPlayer1.Width / 2)
+            { _pointMiddleJoueur1.X = _bmpPlayer1.Width / 2; _iXJoueur1 = 0; }
+            if (_pointMiddleJoueur1.X > Screen.PrimaryScreen.Bounds.Width - _bmpPlayer1.Width / 2)
+            { _pointMiddleJoueur1.X = Screen.PrimaryScreen.Bounds.Width - _bmpPlayer1.Width / 2; _iXJoueur1 = Screen.PrimaryScreen.Bounds.Width - _bmpPlayer1.Width; }
 
             // Check is Out of Screen : Vertical
-            if (_pointMiddleJoueur1.Y > Screen.PrimaryScreen.Bounds.Height - Convert.ToInt32(_bmpPlayer1.Height / 2))
-            { _pointMiddleJoueur1.Y = Screen.PrimaryScreen.Bounds.Height - Convert.ToInt32(_bmpPlayer1.Height / 2); _iYJoueur1 = Screen.PrimaryScreen.Bounds.Height - _bmpPlayer1.Height; }
+            if (_pointMiddleJoueur1.Y > Screen.PrimaryScreen.Bounds.Height - _bmpPlayer1.Height / 2)
+            { _pointMiddleJoueur1.Y = Screen.PrimaryScreen.Bounds.Height - _bmpPlayer1.Height / 2; _iYJoueur1 = Screen.PrimaryScreen.Bounds.Height - _bmpPlayer1.Height; }
 
 
             // Check is Out of Screen : Horizontal
-            if (_pointMiddleJoueur2.X < Convert.ToInt32(_bmpPlayer2.Width / 2))
-            { _pointMiddleJoueur2.X = Convert.ToInt32(_bmpPlayer2.Width / 2); _iXJoueur2 = 0; }
+            if (_pointMiddleJoueur2.X < _bmpPlayer2.Width / 2)
+            { _pointMiddleJoueur2.X = _bmpPlayer2.Width / 2; _iXJoueur2 = 0; }
             // Check is Out of Screen : Vertical
-            if (_pointMiddleJoueur2.Y < Convert.ToInt32(_bmpPlayer2.Height / 2))
-            { _pointMiddleJoueur2.Y = Convert.ToInt32(_bmpPlayer2.Height / 2); _iYJoueur2 = 0; }
+            if (_pointMiddleJoueur2.Y < _bmpPlayer2.Height / 2)
+            { _pointMiddleJoueur2.Y = _bmpPlayer2.Height / 2; _iYJoueur2 = 0; }
 
             // Check is Out of Screen : Horizontal
-            if (_pointMiddleJoueur2.X > Screen.PrimaryScreen.Bounds.Width - Convert.ToInt32(_bmpPlayer2.Width / 2))
-            { _pointMiddleJoueur2.X = Screen.PrimaryScreen.Bounds.Width - Convert.ToInt32(_bmpPlayer2.Width / 2); _iXJoueur2 = Screen.PrimaryScreen.Bounds.Width - _bmpPlayer2.Width; }
+            if (_pointMiddleJoueur2.X > Screen.PrimaryScreen.Bounds.Width - _bmpPlayer2.Width / 2)
+            { _pointMiddleJoueur2.X = Screen.PrimaryScreen.Bounds.Width - _bmpPlayer2.Width / 2; _iXJoueur2 = Screen.PrimaryScreen.Bounds.Width - _bmpPlayer2.Width; }
 
         }
         private void CheckHTCSenseCoherence()
@@ -771,8 +771,7 @@ namespace MobileGame
 
             if (_iYJoueur1 < _iYJoueur2)
             {
-                Point pointtemp = new Point();
-                pointtemp = _pointMiddleJoueur1;
+                Point pointtemp = _pointMiddleJoueur1;
                 _pointMiddleJoueur1 = _pointMiddleJoueur2;
                 _pointMiddleJoueur2 = pointtemp;
 
@@ -805,9 +804,9 @@ namespace MobileGame
         private void FormGame_Load(object sender, EventArgs e)
         {
             _myMultiTouch.CatchWndProc(this, 0, 0);
-            _myMultiTouch.MouseDown += new QuanoNo.QuanoNo.MouseDownEventHandler(pctDraw_MouseDown);
-            _myMultiTouch.MouseMove += new QuanoNo.QuanoNo.MouseMoveEventHandler(pctDraw_MouseMove);
-            _myMultiTouch.MouseUp += new QuanoNo.QuanoNo.MouseUpEventHandler(pctDraw_MouseUp);
+            _myMultiTouch.MouseDown += new QuanoNo.QuanoNo.MouseDownEventHandler(MultiTouch_MouseDown);
+            _myMultiTouch.MouseMove += new QuanoNo.QuanoNo.MouseMoveEventHandler(MultiTouch_MouseMove);
+            _myMultiTouch.MouseUp += new QuanoNo.QuanoNo.MouseUpEventHandler(MultiTouch_MouseUp);
             _myMultiTouch.GetInformation();
         }
 
@@ -875,12 +874,12 @@ namespace MobileGame
 
 
                     // Check Player is in game field.
-                    if (_iYJoueur1 < Convert.ToInt32(Screen.PrimaryScreen.Bounds.Height / 2)) { _iYJoueur1 = Convert.ToInt32(Screen.PrimaryScreen.Bounds.Height / 2); }
-                    if (_iYJoueur2 > Convert.ToInt32(Screen.PrimaryScreen.Bounds.Height / 2) - _bmpPlayer1.Height) { _iYJoueur2 = Convert.ToInt32(Screen.PrimaryScreen.Bounds.Height / 2) - _bmpPlayer1.Height; }
+                    if (_iYJoueur1 < Screen.PrimaryScreen.Bounds.Height / 2) { _iYJoueur1 = Screen.PrimaryScreen.Bounds.Height / 2; }
+                    if (_iYJoueur2 > Screen.PrimaryScreen.Bounds.Height / 2 - _bmpPlayer1.Height) { _iYJoueur2 = Screen.PrimaryScreen.Bounds.Height / 2 - _bmpPlayer1.Height; }
 
                     CheckPaletOutOfScreen();
 
-                    double width = Convert.ToDouble(_bmpPlayer1.Width / 2) + Convert.ToDouble(_bmpPalet.Width / 2);
+                    double width = _bmpPlayer1.Width / 2 + _bmpPalet.Width / 2;
                     double dbJoueur1 = DistanceBetweenToPoint(_pointMiddleJoueur1, _pointMiddlePalet);
                     double dbJoueur2 = DistanceBetweenToPoint(_pointMiddleJoueur2, _pointMiddlePalet);
                     
@@ -906,9 +905,9 @@ namespace MobileGame
                     {
                         // Plus proche du Joueur 1 qui doit jouer
                         _iXJoueur1 = _iXJoueurInconnu;
-                        if (_iYJoueurInconnu < Convert.ToInt32(Screen.PrimaryScreen.Bounds.Height / 2))
+                        if (_iYJoueurInconnu < Screen.PrimaryScreen.Bounds.Height / 2)
                         {
-                            _iYJoueur1 = Convert.ToInt32(Screen.PrimaryScreen.Bounds.Height / 2);
+                            _iYJoueur1 = Screen.PrimaryScreen.Bounds.Height / 2;
                             _pointMiddleJoueurInconnu.Y = _iYJoueur1;
                             _iYJoueurInconnu = _iYJoueur1;
                         }
@@ -922,9 +921,9 @@ namespace MobileGame
                     else
                     {
                         _iXJoueur2 = _iXJoueurInconnu;
-                        if (_iYJoueurInconnu > Convert.ToInt32(Screen.PrimaryScreen.Bounds.Height / 2) - _bmpPlayer2.Height)
+                        if (_iYJoueurInconnu > Screen.PrimaryScreen.Bounds.Height / 2 - _bmpPlayer2.Height)
                         {
-                            _iYJoueur2 = Convert.ToInt32(Screen.PrimaryScreen.Bounds.Height / 2) - _bmpPlayer1.Height;
+                            _iYJoueur2 = Screen.PrimaryScreen.Bounds.Height / 2 - _bmpPlayer1.Height;
                             _pointMiddleJoueurInconnu.Y = _iYJoueur2;
                             _iYJoueurInconnu = _iYJoueur2;
                         }
@@ -938,7 +937,7 @@ namespace MobileGame
 
                     CheckPaletOutOfScreen();
 
-                    double width = Convert.ToDouble(_bmpPlayer1.Width / 2) + Convert.ToDouble(_bmpPalet.Width / 2);
+                    double width = _bmpPlayer1.Width / 2 + _bmpPalet.Width / 2;
                     // Verifie que joueur sans se blesser peut empêcher le palet d'aller au but.
                     if (width >= dbDistanceP1)
                     {gra.DrawImage(_bmpPlayer1, new Rectangle(_iXJoueur1, _iYJoueur1, _bmpPlayer1.Width, _bmpPlayer1.Height), 0, 0, _bmpPlayer1.Width, _bmpPlayer1.Height, GraphicsUnit.Pixel, imgAtr);}
@@ -946,8 +945,8 @@ namespace MobileGame
                     {
                         // sinage replace sur l'ancienne position et dessine l'image!
                         _pointMiddleJoueur1 = _pointOldPlayer1;
-                        _iXJoueur1 = _pointMiddleJoueur1.X - Convert.ToInt32(_bmpPlayer1.Width / 2);
-                        _iYJoueur1 = _pointMiddleJoueur1.Y - Convert.ToInt32(_bmpPlayer1.Height / 2);
+                        _iXJoueur1 = _pointMiddleJoueur1.X - _bmpPlayer1.Width / 2;
+                        _iYJoueur1 = _pointMiddleJoueur1.Y - _bmpPlayer1.Height / 2;
                         gra.DrawImage(_bmpPlayer1, new Rectangle(_iXJoueur1, _iYJoueur1, _bmpPlayer1.Width, _bmpPlayer1.Height), 0, 0, _bmpPlayer1.Width, _bmpPlayer1.Height, GraphicsUnit.Pixel, imgAtr);
 
                     }
@@ -957,8 +956,8 @@ namespace MobileGame
                     {
                         // sinage replace sur l'ancienne position et dessine l'image!
                         _pointMiddleJoueur2 = _pointOldPlayer2;
-                        _iXJoueur2 = _pointMiddleJoueur2.X - Convert.ToInt32(_bmpPlayer2.Width / 2);
-                        _iYJoueur2 = _pointMiddleJoueur2.Y - Convert.ToInt32(_bmpPlayer2.Height / 2);
+                        _iXJoueur2 = _pointMiddleJoueur2.X - _bmpPlayer2.Width / 2;
+                        _iYJoueur2 = _pointMiddleJoueur2.Y - _bmpPlayer2.Height / 2;
                         gra.DrawImage(_bmpPlayer2, new Rectangle(_iXJoueur2, _iYJoueur2, _bmpPlayer2.Width, _bmpPlayer2.Height), 0, 0, _bmpPlayer2.Width, _bmpPlayer2.Height, GraphicsUnit.Pixel, imgAtr);
                     }
                 }
@@ -969,13 +968,13 @@ namespace MobileGame
             else
             {
                 // Zone de but
-                gra.DrawImage(_bmpGoal, new Rectangle(0, Convert.ToInt32(Screen.PrimaryScreen.Bounds.Height / 2) - Convert.ToInt32(_bmpGoal.Height / 2), _bmpGoal.Width, _bmpGoal.Height), 0, 0, _bmpGoal.Width, _bmpGoal.Height, GraphicsUnit.Pixel, imgAtr);
+                gra.DrawImage(_bmpGoal, new Rectangle(0, Screen.PrimaryScreen.Bounds.Height / 2 - _bmpGoal.Height / 2, _bmpGoal.Width, _bmpGoal.Height), 0, 0, _bmpGoal.Width, _bmpGoal.Height, GraphicsUnit.Pixel, imgAtr);
             }
 
-            Graphics x = CreateGraphics();
-            x.DrawImage(bmpBack, 0, 0, ClientRectangle, GraphicsUnit.Pixel);
+            Graphics grForm = CreateGraphics();
+            grForm.DrawImage(bmpBack, 0, 0, ClientRectangle, GraphicsUnit.Pixel);
             bmpBack.Dispose();
-            x.Dispose();
+            grForm.Dispose();
             gra.Dispose();
             fntScore.Dispose();
             bScore.Dispose();
@@ -986,28 +985,28 @@ namespace MobileGame
         #endregion
 
         #region MultiTouch Action
-        public void pctDraw_MouseDown(object sender, MouseEventArgs e)
+        public void MultiTouch_MouseDown(object sender, MouseEventArgs e)
         {
-            int idConnection = (int)ButtonToID(e.Button);
+            int idConnection = ButtonToID(e.Button);
             switch (idConnection)
             {
                 case 0: //Unkinow connection
-                    _iXJoueurInconnu = e.X - Convert.ToInt32(_bmpPlayer1.Width / 2);
-                    _iYJoueurInconnu = e.Y - Convert.ToInt32(_bmpPlayer1.Height / 2);
+                    _iXJoueurInconnu = e.X - _bmpPlayer1.Width / 2;
+                    _iYJoueurInconnu = e.Y - _bmpPlayer1.Height / 2;
                     _pointMiddleJoueurInconnu.X = e.X;
                     _pointMiddleJoueurInconnu.Y = e.Y;
                     break;
                 case 1: //Connection 1
-                    _iXJoueur1 = e.X - Convert.ToInt32(_bmpPlayer1.Width / 2);
-                    _iYJoueur1 = e.Y - Convert.ToInt32(_bmpPlayer1.Height / 2);
+                    _iXJoueur1 = e.X - _bmpPlayer1.Width / 2;
+                    _iYJoueur1 = e.Y - _bmpPlayer1.Height / 2;
                     _pointMiddleJoueur1.X = e.X;
                     _pointMiddleJoueur1.Y = e.Y;
                     _pointMiddleJoueurInconnu.X = -1;
                     _pointMiddleJoueurInconnu.Y = -1;
                     break;
                 case 2: //Connection 2
-                    _iXJoueur2 = e.X - Convert.ToInt32(_bmpPlayer1.Width / 2);
-                    _iYJoueur2 = e.Y - Convert.ToInt32(_bmpPlayer1.Height / 2);
+                    _iXJoueur2 = e.X - _bmpPlayer1.Width / 2;
+                    _iYJoueur2 = e.Y - _bmpPlayer1.Height / 2;
                     _pointMiddleJoueur2.X = e.X;
                     _pointMiddleJoueur2.Y = e.Y;
                     _pointMiddleJoueurInconnu.X = -1;
@@ -1015,58 +1014,28 @@ namespace MobileGame
                     break;
             }
         }
-        public void pctDraw_MouseMove(object sender, MouseEventArgs e)
+        public void MultiTouch_MouseMove(object sender, MouseEventArgs e)
         {
-            int idConnection = (int)ButtonToID(e.Button);
+            int idConnection = ButtonToID(e.Button);
             switch (idConnection)
             {
                 case 0: //Unkinow connection
-                    _iXJoueurInconnu = e.X - Convert.ToInt32(_bmpPlayer1.Width / 2);
-                    _iYJoueurInconnu = e.Y - Convert.ToInt32(_bmpPlayer1.Height / 2);
+                    _iXJoueurInconnu = e.X - _bmpPlayer1.Width / 2;
+                    _iYJoueurInconnu = e.Y - _bmpPlayer1.Height / 2;
                     _pointMiddleJoueurInconnu.X = e.X;
                     _pointMiddleJoueurInconnu.Y = e.Y;
                     break;
                 case 1: //Connection 1
-                    _iXJoueur1 = e.X - Convert.ToInt32(_bmpPlayer1.Width / 2);
-                    _iYJoueur1 = e.Y - Convert.ToInt32(_bmpPlayer1.Height / 2);
+                    _iXJoueur1 = e.X - _bmpPlayer1.Width / 2;
+                    _iYJoueur1 = e.Y - _bmpPlayer1.Height / 2;
                     _pointMiddleJoueur1.X = e.X;
                     _pointMiddleJoueur1.Y = e.Y;
                     _pointMiddleJoueurInconnu.X = -1;
                     _pointMiddleJoueurInconnu.Y = -1;
                     break;
                 case 2: //Connection 2
-                    _iXJoueur2 = e.X - Convert.ToInt32(_bmpPlayer1.Width / 2);
-                    _iYJoueur2 = e.Y - Convert.ToInt32(_bmpPlayer1.Height / 2);
-                    _pointMiddleJoueur2.X = e.X;
-                    _pointMiddleJoueur2.Y = e.Y;
-                    _pointMiddleJoueurInconnu.X = -1;
-                    _pointMiddleJoueurInconnu.Y = -1;
-                    break;
-            }
-        }
-
-        public void pctDraw_MouseUp(object sender, MouseEventArgs e)
-        {
-            int idConnection = (int)ButtonToID(e.Button);
-            switch (idConnection)
-            {
-                case 0: //Unkinow connection
-                    _iXJoueurInconnu = e.X - Convert.ToInt32(_bmpPlayer1.Width / 2);
-                    _iYJoueurInconnu = e.Y - Convert.ToInt32(_bmpPlayer1.Height / 2);
-                    _pointMiddleJoueurInconnu.X = e.X;
-                    _pointMiddleJoueurInconnu.Y = e.Y;
-                    break;
-                case 1: //Connection 1
-                    _iXJoueur1 = e.X - Convert.ToInt32(_bmpPlayer1.Width / 2);
-                    _iYJoueur1 = e.Y - Convert.ToInt32(_bmpPlayer1.Height / 2);
-                    _pointMiddleJoueur1.X = e.X;
-                    _pointMiddleJoueur1.Y = e.Y;
-                    _pointMiddleJoueurInconnu.X = -1;
-                    _pointMiddleJoueurInconnu.Y = -1;
-                    break;
-                case 2: //Connection 2
-                    _iXJoueur2 = e.X - Convert.ToInt32(_bmpPlayer1.Width / 2);
-                    _iYJoueur2 = e.Y - Convert.ToInt32(_bmpPlayer1.Height / 2);
+                    _iXJoueur2 = e.X - _bmpPlayer1.Width / 2;
+                    _iYJoueur2 = e.Y - _bmpPlayer1.Height / 2;
                     _pointMiddleJoueur2.X = e.X;
                     _pointMiddleJoueur2.Y = e.Y;
                     _pointMiddleJoueurInconnu.X = -1;
@@ -1075,7 +1044,37 @@ namespace MobileGame
             }
         }
 
-        private object ButtonToID(MouseButtons MouseButton)
+        public void MultiTouch_MouseUp(object sender, MouseEventArgs e)
+        {
+            int idConnection = ButtonToID(e.Button);
+            switch (idConnection)
+            {
+                case 0: //Unkinow connection
+                    _iXJoueurInconnu = e.X - _bmpPlayer1.Width / 2;
+                    _iYJoueurInconnu = e.Y - _bmpPlayer1.Height / 2;
+                    _pointMiddleJoueurInconnu.X = e.X;
+                    _pointMiddleJoueurInconnu.Y = e.Y;
+                    break;
+                case 1: //Connection 1
+                    _iXJoueur1 = e.X - _bmpPlayer1.Width / 2;
+                    _iYJoueur1 = e.Y - _bmpPlayer1.Height / 2;
+                    _pointMiddleJoueur1.X = e.X;
+                    _pointMiddleJoueur1.Y = e.Y;
+                    _pointMiddleJoueurInconnu.X = -1;
+                    _pointMiddleJoueurInconnu.Y = -1;
+                    break;
+                case 2: //Connection 2
+                    _iXJoueur2 = e.X - _bmpPlayer1.Width / 2;
+                    _iYJoueur2 = e.Y - _bmpPlayer1.Height / 2;
+                    _pointMiddleJoueur2.X = e.X;
+                    _pointMiddleJoueur2.Y = e.Y;
+                    _pointMiddleJoueurInconnu.X = -1;
+                    _pointMiddleJoueurInconnu.Y = -1;
+                    break;
+            }
+        }
+
+        private int ButtonToID(MouseButtons MouseButton)
         {
             if (MouseButton == MouseButtons.None | MouseButton == MouseButtons.Left)
             { return 0; }
@@ -1089,8 +1088,8 @@ namespace MobileGame
         {
             if (_bGoal == false)
             {
-                _iXJoueurInconnu = e.X - Convert.ToInt32(_bmpPlayer1.Width / 2);
-                _iYJoueurInconnu = e.Y - Convert.ToInt32(_bmpPlayer1.Height / 2);
+                _iXJoueurInconnu = e.X - _bmpPlayer1.Width / 2;
+                _iYJoueurInconnu = e.Y - _bmpPlayer1.Height / 2;
                 _pointMiddleJoueurInconnu.X = e.X;
                 _pointMiddleJoueurInconnu.Y = e.Y;
             }
@@ -1099,8 +1098,8 @@ namespace MobileGame
         {
             if (_bGoal == false)
             {
-                _iXJoueurInconnu = e.X - Convert.ToInt32(_bmpPlayer1.Width / 2);
-                _iYJoueurInconnu = e.Y - Convert.ToInt32(_bmpPlayer1.Height / 2);
+                _iXJoueurInconnu = e.X - _bmpPlayer1.Width / 2;
+                _iYJoueurInconnu = e.Y - _bmpPlayer1.Height / 2;
                 _pointMiddleJoueurInconnu.X = e.X;
                 _pointMiddleJoueurInconnu.Y = e.Y;
             }
@@ -1109,8 +1108,8 @@ namespace MobileGame
         {
             if (_bGoal == false)
             {
-                _iXJoueurInconnu = e.X - Convert.ToInt32(_bmpPlayer1.Width / 2);
-                _iYJoueurInconnu = e.Y - Convert.ToInt32(_bmpPlayer1.Height / 2);
+                _iXJoueurInconnu = e.X - _bmpPlayer1.Width / 2;
+                _iYJoueurInconnu = e.Y - _bmpPlayer1.Height / 2;
                 _pointMiddleJoueurInconnu.X = e.X;
                 _pointMiddleJoueurInconnu.Y = e.Y;
             }
