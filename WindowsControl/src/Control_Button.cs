@@ -532,7 +532,7 @@ namespace WindowsControl
                 // Centred with integer halves. For 80 by 20 and a 17-pixel icon, the top-left
                 // corner is (40 - 8, 10 - 8) = (32, 2).
                 using (Image imgResized = Control_Image.ResizePicture(_ciImage.Image, new Size(iWidthPicture, iWidthPicture)))
-                    grPaint.DrawImage(imgResized, new Rectangle(Convert.ToInt32(this.Width / 2) - Convert.ToInt32(iWidthPicture / 2), Convert.ToInt32(this.Height / 2) - Convert.ToInt32(iWidthPicture / 2),
+                    grPaint.DrawImage(imgResized, new Rectangle(this.Width / 2 - iWidthPicture / 2, this.Height / 2 - iWidthPicture / 2,
                         this.Width, this.Height), 0, 0, this.Width, this.Height, GraphicsUnit.Pixel, ia);
                 ia.Dispose();
             }

@@ -105,8 +105,8 @@ namespace WindowsControl
             // On actualise tous les panels
             Point[] pLocation = this.SetPanelLocation(panelInformation._iPanelID, false, true);
 
-            panelInformation._panelLite.Location = (Point)pLocation[0];
-            panelInformation._panelInfos.Location = (Point)pLocation[1];
+            panelInformation._panelLite.Location = pLocation[0];
+            panelInformation._panelInfos.Location = pLocation[1];
             panelInformation._panelInfos.Name = strName;
             panelInformation._panelLite.Name = strName;
 

@@ -239,19 +239,19 @@ namespace WindowsControl
             this._EndColor = Color.Silver;
             Size clientSize = ((Panel)sender).ClientSize;
             this.DrawPanel(e.Graphics, base.Capture, clientSize);
-            foreach (Control _listControlPanelLite in this._listControlPanelLite)
+            foreach (Control control in this._listControlPanelLite)
             {
                 try
                 {
-                    (((Label)_listControlPanelLite)).Size = clientSize;
+                    ((Label)control).Size = clientSize;
                     if (this._panelLite.Visible)
                     {
-                        Control_LabelTools.DrawLabel((Label)_listControlPanelLite, e.Graphics, clientSize);
+                        Control_LabelTools.DrawLabel((Label)control, e.Graphics, clientSize);
                     }
                 }
                 catch
                 {
-                    this._panelLite.Controls.Add(_listControlPanelLite);
+                    this._panelLite.Controls.Add(control);
                 }
             }
         }
@@ -267,12 +267,12 @@ namespace WindowsControl
                 if (this._panelInfos.Visible)
                 {
                     this.DrawPanel(e.Graphics, base.Capture, clientSize);
-                    foreach (Control _listControlPanelInfo in this._listControlPanelInfos)
+                    foreach (Control control in this._listControlPanelInfos)
                     {
                         try
                         {
                             // Controls that are not Labels are skipped here without any notice.
-                            Control_LabelTools.DrawLabel((Label)_listControlPanelInfo, e.Graphics, clientSize);
+                            Control_LabelTools.DrawLabel((Label)control, e.Graphics, clientSize);
                         }
                         catch
                         {
@@ -317,9 +317,9 @@ namespace WindowsControl
                 // The control's width becomes the sum of both panel widths. Its height is left
                 // unchanged.
                 base.Size = new Size(this._panelLite.Size.Width + this._panelInfos.Size.Width, base.Size.Height);
-                foreach (Control _listControlPanelInfo in this._listControlPanelInfos)
+                foreach (Control control in this._listControlPanelInfos)
                 {
-                    _listControlPanelInfo.Visible = true;
+                    control.Visible = true;
                 }
                 this._panelInfos.Visible = true;
                 if (this._refreshEvent != null)

@@ -36,7 +36,7 @@ namespace WindowsControl
                 // Takes the battery's user idle timeout, by its name, and multiplies its number by
                 // 5. If anything fails, the exception is swallowed, _bDetection stays false and
                 // _iVeille stays 0.
-                _iVeille = Convert.ToInt32(Convert.ToInt32(rk.GetValue("BattUserIdle").ToString()) * 5);
+                _iVeille = Convert.ToInt32(rk.GetValue("BattUserIdle").ToString()) * 5;
                 rk.Close();
                 _bDetection = true;
             }

@@ -206,7 +206,7 @@ namespace WindowsControl
             // width of 240 and text 30 pixels wide, X is 120 - 15 = 105.
             grDraw.DrawString(currentMin, fontTime,
                 brushText,
-                new RectangleF(Convert.ToInt32(this.Width / 2) - Convert.ToInt32((grDraw.MeasureString(currentMin, fontTime).Width) / 2),
+                new RectangleF(this.Width / 2 - Convert.ToInt32((grDraw.MeasureString(currentMin, fontTime).Width) / 2),
                     Convert.ToInt32(Height * 0.2), this.Width, this.Height));
             fontTime.Dispose();
             brushText.Dispose();
@@ -245,7 +245,7 @@ namespace WindowsControl
 
                 using (Image imgResized = Control_Image.ResizePicture(_bmpBattery, new Size(iWidthPicture, iHeightPicture)))
                     grDraw.DrawImage(imgResized,
-                        new Rectangle(this.Width - iWidthPicture - 5, Convert.ToInt32(this.Height * 0.5) - Convert.ToInt32(iHeightPicture / 2),
+                        new Rectangle(this.Width - iWidthPicture - 5, Convert.ToInt32(this.Height * 0.5) - iHeightPicture / 2,
                         iWidthPicture,
                         iHeightPicture),
                         0,
@@ -260,7 +260,7 @@ namespace WindowsControl
                 // When drawn at its own size, the picture sits 5 pixels from the right edge,
                 // centred vertically.
                 grDraw.DrawImage(_bmpBattery,
-                    new Rectangle(Width - _bmpBattery.Width - 5, Convert.ToInt32(this.Height * 0.5) - Convert.ToInt32(_bmpBattery.Height / 2), _bmpBattery.Width, _bmpBattery.Height),
+                    new Rectangle(Width - _bmpBattery.Width - 5, Convert.ToInt32(this.Height * 0.5) - _bmpBattery.Height / 2, _bmpBattery.Width, _bmpBattery.Height),
                     0,
                     0,
                     _bmpBattery.Width,

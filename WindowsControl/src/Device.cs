@@ -52,7 +52,7 @@ namespace WindowsControl
                 VideoPowerManagement vpm = new VideoPowerManagement();
                 // The result is ignored. If the escape fails, vpm stays zeroed and the enum's zero
                 // value is returned.
-                int result = ExtEscape(hdc, GETPOWERMANAGEMENT,
+                ExtEscape(hdc, GETPOWERMANAGEMENT,
                         0, IntPtr.Zero, 12, ref vpm);
                 ReleaseDC(IntPtr.Zero, hdc);
                 return vpm.PowerState;
@@ -66,7 +66,7 @@ namespace WindowsControl
                 vpm.Length = 0xc;
                 vpm.DPMSVersion = 1;
                 vpm.PowerState = value;
-                int result = ExtEscape(hdc, SETPOWERMANAGEMENT,
+                ExtEscape(hdc, SETPOWERMANAGEMENT,
                         vpm.Length, ref vpm, 0, IntPtr.Zero);
                 ReleaseDC(IntPtr.Zero, hdc);
             }
