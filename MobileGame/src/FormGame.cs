@@ -157,10 +157,10 @@ namespace MobileGame
             {
                 case PalletPosition.Start:
                     // Position : Palet
-                    _iXPalet = Screen.PrimaryScreen.Bounds.Width / 2 - _bmpPalet.Width / 2;
-                    _iYPalet = Screen.PrimaryScreen.Bounds.Height / 2 - _bmpPalet.Height / 2;
-                    _pointMiddlePalet.X = _iXPalet + _bmpPalet.Width / 2;
-                    _pointMiddlePalet.Y = _iYPalet + _bmpPalet.Height / 2;
+                    _iXPalet = Screen.PrimaryScreen.Bounds.Width / 2 - _iDemiWidthPalet;
+                    _iYPalet = Screen.PrimaryScreen.Bounds.Height / 2 - _iDemiHeightPalet;
+                    _pointMiddlePalet.X = _iXPalet + _iDemiWidthPalet;
+                    _pointMiddlePalet.Y = _iYPalet + _iDemiHeightPalet;
                     _pointOldPalet = _pointMiddlePalet;
                     _vectorPalet = new VecteurDirecteur(0, 0);
 
@@ -169,10 +169,10 @@ namespace MobileGame
                     break;
                 case PalletPosition.Joueur1:
                     // Position : Palet
-                    _iXPalet = Screen.PrimaryScreen.Bounds.Width / 2 - _bmpPalet.Width / 2;
-                    _iYPalet = Convert.ToInt32(Screen.PrimaryScreen.Bounds.Height * 0.70) - _bmpPalet.Height / 2;
-                    _pointMiddlePalet.X = _iXPalet + _bmpPalet.Width / 2;
-                    _pointMiddlePalet.Y = _iYPalet + _bmpPalet.Height / 2;
+                    _iXPalet = Screen.PrimaryScreen.Bounds.Width / 2 - _iDemiWidthPalet;
+                    _iYPalet = Convert.ToInt32(Screen.PrimaryScreen.Bounds.Height * 0.70) - _iDemiHeightPalet;
+                    _pointMiddlePalet.X = _iXPalet + _iDemiWidthPalet;
+                    _pointMiddlePalet.Y = _iYPalet + _iDemiHeightPalet;
                     _pointOldPalet = _pointMiddlePalet;
                     _vectorPalet = new VecteurDirecteur(0, 0);
 
@@ -182,10 +182,10 @@ namespace MobileGame
                     break;
                 case PalletPosition.Joueur2:
                     // Position : Palet
-                    _iXPalet = Screen.PrimaryScreen.Bounds.Width / 2 - _bmpPalet.Width / 2;
-                    _iYPalet = Convert.ToInt32(Screen.PrimaryScreen.Bounds.Height * 0.30) - _bmpPalet.Height / 2;
-                    _pointMiddlePalet.X = _iXPalet + _bmpPalet.Width / 2;
-                    _pointMiddlePalet.Y = _iYPalet + _bmpPalet.Height / 2;
+                    _iXPalet = Screen.PrimaryScreen.Bounds.Width / 2 - _iDemiWidthPalet;
+                    _iYPalet = Convert.ToInt32(Screen.PrimaryScreen.Bounds.Height * 0.30) - _iDemiHeightPalet;
+                    _pointMiddlePalet.X = _iXPalet + _iDemiWidthPalet;
+                    _pointMiddlePalet.Y = _iYPalet + _iDemiHeightPalet;
                     _pointOldPalet = _pointMiddlePalet;
                     _vectorPalet = new VecteurDirecteur(0, 0);
 
@@ -196,14 +196,14 @@ namespace MobileGame
             _bColised = false;
 
             // Player 1
-            _iXJoueur1 = Screen.PrimaryScreen.Bounds.Width / 2 - _bmpPlayer1.Width / 2;
+            _iXJoueur1 = Screen.PrimaryScreen.Bounds.Width / 2 - _iDemiWidthPlayer;
             _iYJoueur1 = Screen.PrimaryScreen.Bounds.Height - _bmpPlayer1.Height;
-            _pointMiddleJoueur1.X = _iXJoueur1 + _bmpPlayer1.Width / 2;
-            _pointMiddleJoueur1.Y = _iYJoueur1 + _bmpPlayer1.Height / 2;
+            _pointMiddleJoueur1.X = _iXJoueur1 + _iDemiWidthPlayer;
+            _pointMiddleJoueur1.Y = _iYJoueur1 + _iDemiHeightPlayer;
             _pointOldPlayer1 = _pointMiddleJoueur1;
 
             // Player 2
-            _iXJoueur2 = Screen.PrimaryScreen.Bounds.Width / 2 - _bmpPlayer1.Width / 2;
+            _iXJoueur2 = Screen.PrimaryScreen.Bounds.Width / 2 - _iDemiWidthPlayer;
             _iYJoueur2 = 0;
             _pointMiddleJoueur2.X = _iXJoueur2 + _bmpPlayer2.Width / 2;
             _pointMiddleJoueur2.Y = _iYJoueur2 + _bmpPlayer2.Height / 2;
@@ -742,14 +742,14 @@ namespace MobileGame
         private void CheckPaletOutOfScreen()
         {
             // Check is Out of Screen : Horizontal
-            if (_pointMiddleJoueur1.X < _bmpPlayer1.Width / 2)
-            { _pointMiddleJoueur1.X = _bmpPlayer1.Width / 2; _iXJoueur1 = 0; }
-            if (_pointMiddleJoueur1.X > Screen.PrimaryScreen.Bounds.Width - _bmpPlayer1.Width / 2)
-            { _pointMiddleJoueur1.X = Screen.PrimaryScreen.Bounds.Width - _bmpPlayer1.Width / 2; _iXJoueur1 = Screen.PrimaryScreen.Bounds.Width - _bmpPlayer1.Width; }
+            if (_pointMiddleJoueur1.X < _iDemiWidthPlayer)
+            { _pointMiddleJoueur1.X = _iDemiWidthPlayer; _iXJoueur1 = 0; }
+            if (_pointMiddleJoueur1.X > Screen.PrimaryScreen.Bounds.Width - _iDemiWidthPlayer)
+            { _pointMiddleJoueur1.X = Screen.PrimaryScreen.Bounds.Width - _iDemiWidthPlayer; _iXJoueur1 = Screen.PrimaryScreen.Bounds.Width - _bmpPlayer1.Width; }
 
             // Check is Out of Screen : Vertical
-            if (_pointMiddleJoueur1.Y > Screen.PrimaryScreen.Bounds.Height - _bmpPlayer1.Height / 2)
-            { _pointMiddleJoueur1.Y = Screen.PrimaryScreen.Bounds.Height - _bmpPlayer1.Height / 2; _iYJoueur1 = Screen.PrimaryScreen.Bounds.Height - _bmpPlayer1.Height; }
+            if (_pointMiddleJoueur1.Y > Screen.PrimaryScreen.Bounds.Height - _iDemiHeightPlayer)
+            { _pointMiddleJoueur1.Y = Screen.PrimaryScreen.Bounds.Height - _iDemiHeightPlayer; _iYJoueur1 = Screen.PrimaryScreen.Bounds.Height - _bmpPlayer1.Height; }
 
 
             // Check is Out of Screen : Horizontal
@@ -879,7 +879,7 @@ namespace MobileGame
 
                     CheckPaletOutOfScreen();
 
-                    double width = _bmpPlayer1.Width / 2 + _bmpPalet.Width / 2;
+                    double width = _iDemiWidthPlayer + _iDemiWidthPalet;
                     double dbJoueur1 = DistanceBetweenToPoint(_pointMiddleJoueur1, _pointMiddlePalet);
                     double dbJoueur2 = DistanceBetweenToPoint(_pointMiddleJoueur2, _pointMiddlePalet);
                     
@@ -937,7 +937,7 @@ namespace MobileGame
 
                     CheckPaletOutOfScreen();
 
-                    double width = _bmpPlayer1.Width / 2 + _bmpPalet.Width / 2;
+                    double width = _iDemiWidthPlayer + _iDemiWidthPalet;
                     // Verifie que joueur sans se blesser peut empêcher le palet d'aller au but.
                     if (width >= dbDistanceP1)
                     {gra.DrawImage(_bmpPlayer1, new Rectangle(_iXJoueur1, _iYJoueur1, _bmpPlayer1.Width, _bmpPlayer1.Height), 0, 0, _bmpPlayer1.Width, _bmpPlayer1.Height, GraphicsUnit.Pixel, imgAtr);}
@@ -945,8 +945,8 @@ namespace MobileGame
                     {
                         // sinage replace sur l'ancienne position et dessine l'image!
                         _pointMiddleJoueur1 = _pointOldPlayer1;
-                        _iXJoueur1 = _pointMiddleJoueur1.X - _bmpPlayer1.Width / 2;
-                        _iYJoueur1 = _pointMiddleJoueur1.Y - _bmpPlayer1.Height / 2;
+                        _iXJoueur1 = _pointMiddleJoueur1.X - _iDemiWidthPlayer;
+                        _iYJoueur1 = _pointMiddleJoueur1.Y - _iDemiHeightPlayer;
                         gra.DrawImage(_bmpPlayer1, new Rectangle(_iXJoueur1, _iYJoueur1, _bmpPlayer1.Width, _bmpPlayer1.Height), 0, 0, _bmpPlayer1.Width, _bmpPlayer1.Height, GraphicsUnit.Pixel, imgAtr);
 
                     }
@@ -991,22 +991,22 @@ namespace MobileGame
             switch (idConnection)
             {
                 case 0: //Unkinow connection
-                    _iXJoueurInconnu = e.X - _bmpPlayer1.Width / 2;
-                    _iYJoueurInconnu = e.Y - _bmpPlayer1.Height / 2;
+                    _iXJoueurInconnu = e.X - _iDemiWidthPlayer;
+                    _iYJoueurInconnu = e.Y - _iDemiHeightPlayer;
                     _pointMiddleJoueurInconnu.X = e.X;
                     _pointMiddleJoueurInconnu.Y = e.Y;
                     break;
                 case 1: //Connection 1
-                    _iXJoueur1 = e.X - _bmpPlayer1.Width / 2;
-                    _iYJoueur1 = e.Y - _bmpPlayer1.Height / 2;
+                    _iXJoueur1 = e.X - _iDemiWidthPlayer;
+                    _iYJoueur1 = e.Y - _iDemiHeightPlayer;
                     _pointMiddleJoueur1.X = e.X;
                     _pointMiddleJoueur1.Y = e.Y;
                     _pointMiddleJoueurInconnu.X = -1;
                     _pointMiddleJoueurInconnu.Y = -1;
                     break;
                 case 2: //Connection 2
-                    _iXJoueur2 = e.X - _bmpPlayer1.Width / 2;
-                    _iYJoueur2 = e.Y - _bmpPlayer1.Height / 2;
+                    _iXJoueur2 = e.X - _iDemiWidthPlayer;
+                    _iYJoueur2 = e.Y - _iDemiHeightPlayer;
                     _pointMiddleJoueur2.X = e.X;
                     _pointMiddleJoueur2.Y = e.Y;
                     _pointMiddleJoueurInconnu.X = -1;
@@ -1020,22 +1020,22 @@ namespace MobileGame
             switch (idConnection)
             {
                 case 0: //Unkinow connection
-                    _iXJoueurInconnu = e.X - _bmpPlayer1.Width / 2;
-                    _iYJoueurInconnu = e.Y - _bmpPlayer1.Height / 2;
+                    _iXJoueurInconnu = e.X - _iDemiWidthPlayer;
+                    _iYJoueurInconnu = e.Y - _iDemiHeightPlayer;
                     _pointMiddleJoueurInconnu.X = e.X;
                     _pointMiddleJoueurInconnu.Y = e.Y;
                     break;
                 case 1: //Connection 1
-                    _iXJoueur1 = e.X - _bmpPlayer1.Width / 2;
-                    _iYJoueur1 = e.Y - _bmpPlayer1.Height / 2;
+                    _iXJoueur1 = e.X - _iDemiWidthPlayer;
+                    _iYJoueur1 = e.Y - _iDemiHeightPlayer;
                     _pointMiddleJoueur1.X = e.X;
                     _pointMiddleJoueur1.Y = e.Y;
                     _pointMiddleJoueurInconnu.X = -1;
                     _pointMiddleJoueurInconnu.Y = -1;
                     break;
                 case 2: //Connection 2
-                    _iXJoueur2 = e.X - _bmpPlayer1.Width / 2;
-                    _iYJoueur2 = e.Y - _bmpPlayer1.Height / 2;
+                    _iXJoueur2 = e.X - _iDemiWidthPlayer;
+                    _iYJoueur2 = e.Y - _iDemiHeightPlayer;
                     _pointMiddleJoueur2.X = e.X;
                     _pointMiddleJoueur2.Y = e.Y;
                     _pointMiddleJoueurInconnu.X = -1;
@@ -1050,22 +1050,22 @@ namespace MobileGame
             switch (idConnection)
             {
                 case 0: //Unkinow connection
-                    _iXJoueurInconnu = e.X - _bmpPlayer1.Width / 2;
-                    _iYJoueurInconnu = e.Y - _bmpPlayer1.Height / 2;
+                    _iXJoueurInconnu = e.X - _iDemiWidthPlayer;
+                    _iYJoueurInconnu = e.Y - _iDemiHeightPlayer;
                     _pointMiddleJoueurInconnu.X = e.X;
                     _pointMiddleJoueurInconnu.Y = e.Y;
                     break;
                 case 1: //Connection 1
-                    _iXJoueur1 = e.X - _bmpPlayer1.Width / 2;
-                    _iYJoueur1 = e.Y - _bmpPlayer1.Height / 2;
+                    _iXJoueur1 = e.X - _iDemiWidthPlayer;
+                    _iYJoueur1 = e.Y - _iDemiHeightPlayer;
                     _pointMiddleJoueur1.X = e.X;
                     _pointMiddleJoueur1.Y = e.Y;
                     _pointMiddleJoueurInconnu.X = -1;
                     _pointMiddleJoueurInconnu.Y = -1;
                     break;
                 case 2: //Connection 2
-                    _iXJoueur2 = e.X - _bmpPlayer1.Width / 2;
-                    _iYJoueur2 = e.Y - _bmpPlayer1.Height / 2;
+                    _iXJoueur2 = e.X - _iDemiWidthPlayer;
+                    _iYJoueur2 = e.Y - _iDemiHeightPlayer;
                     _pointMiddleJoueur2.X = e.X;
                     _pointMiddleJoueur2.Y = e.Y;
                     _pointMiddleJoueurInconnu.X = -1;
@@ -1088,8 +1088,8 @@ namespace MobileGame
         {
             if (_bGoal == false)
             {
-                _iXJoueurInconnu = e.X - _bmpPlayer1.Width / 2;
-                _iYJoueurInconnu = e.Y - _bmpPlayer1.Height / 2;
+                _iXJoueurInconnu = e.X - _iDemiWidthPlayer;
+                _iYJoueurInconnu = e.Y - _iDemiHeightPlayer;
                 _pointMiddleJoueurInconnu.X = e.X;
                 _pointMiddleJoueurInconnu.Y = e.Y;
             }
@@ -1098,8 +1098,8 @@ namespace MobileGame
         {
             if (_bGoal == false)
             {
-                _iXJoueurInconnu = e.X - _bmpPlayer1.Width / 2;
-                _iYJoueurInconnu = e.Y - _bmpPlayer1.Height / 2;
+                _iXJoueurInconnu = e.X - _iDemiWidthPlayer;
+                _iYJoueurInconnu = e.Y - _iDemiHeightPlayer;
                 _pointMiddleJoueurInconnu.X = e.X;
                 _pointMiddleJoueurInconnu.Y = e.Y;
             }
@@ -1108,8 +1108,8 @@ namespace MobileGame
         {
             if (_bGoal == false)
             {
-                _iXJoueurInconnu = e.X - _bmpPlayer1.Width / 2;
-                _iYJoueurInconnu = e.Y - _bmpPlayer1.Height / 2;
+                _iXJoueurInconnu = e.X - _iDemiWidthPlayer;
+                _iYJoueurInconnu = e.Y - _iDemiHeightPlayer;
                 _pointMiddleJoueurInconnu.X = e.X;
                 _pointMiddleJoueurInconnu.Y = e.Y;
             }
